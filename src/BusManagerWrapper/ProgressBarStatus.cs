@@ -1,0 +1,10 @@
+namespace BusManagerWrapper
+{
+    /// <summary>
+    /// Holds no state.
+    /// </summary>
+    public class ProgressBarStatus
+    {
+        public ProgressBarStatus() { }
+    }
+}
