@@ -1,95 +1,95 @@
 // Stand-in for namespaces of the host application and outside libraries that src/ names in a
-// using directive but takes nothing from: declared empty so the directives resolve.
-namespace APIHelperAssembly { }
-namespace ApplicationWrapperSingleton { }
-namespace BusEmulatorServiceSupportLib { }
-namespace BusManagerWrapper.Properties { }
-namespace CANCodingServiceCom { }
-namespace CANMMCommonDataStructure { }
-namespace CANMMInformer { }
-namespace CANMMMonitorDAQ_dotNET { }
-namespace CanCodingLib { }
-namespace ControlDesk { }
-namespace CustomControls { }
-namespace DSAPFramework { }
-namespace DSCSharpTypes.EnumConverter { }
-namespace DSCanDatabaseParser_V_2 { }
-namespace DSDocumentManager { }
-namespace DSLayoutManager { }
-namespace DSLayoutManager.DataObjects { }
-namespace DSLayoutManager.MessageLayout { }
-namespace DSParameterEditorTypes { }
-namespace DSParameterEditorWrapper { }
-namespace DSProgressBar { }
-namespace DSServiceInfo { }
-namespace DataAcquisition { }
-namespace ESDBusManager { }
-namespace ESDBusMonitor { }
-namespace GeneralDialogWrapper { }
-namespace GuiInterface { }
-namespace IndexedSTreeListViewer { }
-namespace InstAutomationBase { }
-namespace InstAutomationTrc { }
-namespace MAX { }
-namespace MonitorHelper { }
-namespace PDU { }
-namespace ProcessTransactionComponents { }
-namespace STrace { }
-namespace SwampUtilities { }
-namespace TelematicsComponents.MessageFilterSettingsLib { }
-namespace TraceConfigurationStructures { }
-namespace dSPACE.CAN { }
-namespace dSPACE.CANMM { }
-namespace dSPACE.CANMM.CANMMHelper { }
-namespace dSPACE.CANMMExceptions { }
-namespace dSPACE.CANMMGUI.CANMessageListViewer { }
-namespace dSPACE.CANMMGUI.ComponentAssembly { }
-namespace dSPACE.CANMMGUI.Core { }
-namespace dSPACE.CANMMGUI.DBCManagement { }
-namespace dSPACE.CANMMGUI.DSCheckBoxListViewer { }
-namespace dSPACE.CANMMGUI.DSDAQCreator { }
-namespace dSPACE.CANMMGUI.DSDBLoader { }
-namespace dSPACE.CANMMGUI.DSElements.Managers { }
-namespace dSPACE.CANMMGUI.DSTreeNodeHelper { }
-namespace dSPACE.CANMMGUI.GUIAssemblyReference { }
-namespace dSPACE.CANMMGUI.GUIComponents { }
-namespace dSPACE.CANMMGUI.UIProcess.DocVerification { }
-namespace dSPACE.CANMMGUI.UISupporter { }
-namespace dSPACE.CANMMInterface { }
-namespace dSPACE.CANMMMonitorDAQ { }
-namespace dSPACE.CANMMMonitorModel { }
-namespace dSPACE.CANMMTraceAccess { }
-namespace dSPACE.CANMMTraceAccess.CTImpl { }
-namespace dSPACE.CTImplementerService { }
-namespace dSPACE.CanCodingLib { }
-namespace dSPACE.ComponentMgmt { }
-namespace dSPACE.ComponentMgmt.Docking { }
-namespace dSPACE.ComponentMgmt.Instrumentation { }
-namespace dSPACE.Model { }
-namespace dSPACE.ProgressDisplay { }
-namespace dSPACE.Runtime { }
-namespace dSPACE.Runtime.Diagnostics { }
-namespace dSPACE.Runtime.HighLevelAccess { }
-namespace dSPACE.Runtime.Instrumentation { }
-namespace dSPACE.Runtime.RealTimeInterfaceAccess { }
-namespace dSPACE.Settings.WorkspaceSettings { }
-namespace dSPACE.Swamp { }
-namespace dSPACE.Swamp.Parameterizable { }
-namespace dSPACE.Swamp.Primitive { }
-namespace torneTec.CANMMErrorHandler { }
-namespace torneTec.CANMMGUI.BusMonitorRX { }
-namespace torneTec.CANMMGUI.BusMonitorTX { }
-namespace torneTec.CANMMGUI.BusMonitoring { }
-namespace torneTec.CANMMGUI.ChangesManager { }
-namespace torneTec.CANMMGUI.Controls { }
-namespace torneTec.CANMMGUI.DSGatewayElements { }
-namespace torneTec.CANMMGUI.DiagnosticServices { }
-namespace torneTec.CANMMGUI.Dialogs { }
-namespace torneTec.CANMMGUI.Exporter { }
-namespace torneTec.CANMMGUI.GUIElements { }
-namespace torneTec.CANMMGUI.LayoutDesigner { }
-namespace torneTec.CANMMGUI.NativeMethods { }
-namespace torneTec.CANMMGUI.ResourceEditor { }
-namespace tornetec.dscan.busmonitor.GlobalCANReplaySettings { }
-namespace tornetec.dscan.busmonitor.GlobalCANSettings { }
-namespace tornetec.dscan.busmonitor.GlobalCANTransmitSettings { }
+// using directive but takes nothing from: declared with one internal marker type so the directives resolve.
+namespace APIHelperAssembly { internal class Marker { } }
+namespace ApplicationWrapperSingleton { internal class Marker { } }
+namespace BusEmulatorServiceSupportLib { internal class Marker { } }
+namespace BusManagerWrapper.Properties { internal class Marker { } }
+namespace CANCodingServiceCom { internal class Marker { } }
+namespace CANMMCommonDataStructure { internal class Marker { } }
+namespace CANMMInformer { internal class Marker { } }
+namespace CANMMMonitorDAQ_dotNET { internal class Marker { } }
+namespace CanCodingLib { internal class Marker { } }
+namespace ControlDesk { internal class Marker { } }
+namespace CustomControls { internal class Marker { } }
+namespace DSAPFramework { internal class Marker { } }
+namespace DSCSharpTypes.EnumConverter { internal class Marker { } }
+namespace DSCanDatabaseParser_V_2 { internal class Marker { } }
+namespace DSDocumentManager { internal class Marker { } }
+namespace DSLayoutManager { internal class Marker { } }
+namespace DSLayoutManager.DataObjects { internal class Marker { } }
+namespace DSLayoutManager.MessageLayout { internal class Marker { } }
+namespace DSParameterEditorTypes { internal class Marker { } }
+namespace DSParameterEditorWrapper { internal class Marker { } }
+namespace DSProgressBar { internal class Marker { } }
+namespace DSServiceInfo { internal class Marker { } }
+namespace DataAcquisition { internal class Marker { } }
+namespace ESDBusManager { internal class Marker { } }
+namespace ESDBusMonitor { internal class Marker { } }
+namespace GeneralDialogWrapper { internal class Marker { } }
+namespace GuiInterface { internal class Marker { } }
+namespace IndexedSTreeListViewer { internal class Marker { } }
+namespace InstAutomationBase { internal class Marker { } }
+namespace InstAutomationTrc { internal class Marker { } }
+namespace MAX { internal class Marker { } }
+namespace MonitorHelper { internal class Marker { } }
+namespace PDU { internal class Marker { } }
+namespace ProcessTransactionComponents { internal class Marker { } }
+namespace STrace { internal class Marker { } }
+namespace SwampUtilities { internal class Marker { } }
+namespace TelematicsComponents.MessageFilterSettingsLib { internal class Marker { } }
+namespace TraceConfigurationStructures { internal class Marker { } }
+namespace dSPACE.CAN { internal class Marker { } }
+namespace dSPACE.CANMM { internal class Marker { } }
+namespace dSPACE.CANMM.CANMMHelper { internal class Marker { } }
+namespace dSPACE.CANMMExceptions { internal class Marker { } }
+namespace dSPACE.CANMMGUI.CANMessageListViewer { internal class Marker { } }
+namespace dSPACE.CANMMGUI.ComponentAssembly { internal class Marker { } }
+namespace dSPACE.CANMMGUI.Core { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DBCManagement { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DSCheckBoxListViewer { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DSDAQCreator { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DSDBLoader { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DSElements.Managers { internal class Marker { } }
+namespace dSPACE.CANMMGUI.DSTreeNodeHelper { internal class Marker { } }
+namespace dSPACE.CANMMGUI.GUIAssemblyReference { internal class Marker { } }
+namespace dSPACE.CANMMGUI.GUIComponents { internal class Marker { } }
+namespace dSPACE.CANMMGUI.UIProcess.DocVerification { internal class Marker { } }
+namespace dSPACE.CANMMGUI.UISupporter { internal class Marker { } }
+namespace dSPACE.CANMMInterface { internal class Marker { } }
+namespace dSPACE.CANMMMonitorDAQ { internal class Marker { } }
+namespace dSPACE.CANMMMonitorModel { internal class Marker { } }
+namespace dSPACE.CANMMTraceAccess { internal class Marker { } }
+namespace dSPACE.CANMMTraceAccess.CTImpl { internal class Marker { } }
+namespace dSPACE.CTImplementerService { internal class Marker { } }
+namespace dSPACE.CanCodingLib { internal class Marker { } }
+namespace dSPACE.ComponentMgmt { internal class Marker { } }
+namespace dSPACE.ComponentMgmt.Docking { internal class Marker { } }
+namespace dSPACE.ComponentMgmt.Instrumentation { internal class Marker { } }
+namespace dSPACE.Model { internal class Marker { } }
+namespace dSPACE.ProgressDisplay { internal class Marker { } }
+namespace dSPACE.Runtime { internal class Marker { } }
+namespace dSPACE.Runtime.Diagnostics { internal class Marker { } }
+namespace dSPACE.Runtime.HighLevelAccess { internal class Marker { } }
+namespace dSPACE.Runtime.Instrumentation { internal class Marker { } }
+namespace dSPACE.Runtime.RealTimeInterfaceAccess { internal class Marker { } }
+namespace dSPACE.Settings.WorkspaceSettings { internal class Marker { } }
+namespace dSPACE.Swamp { internal class Marker { } }
+namespace dSPACE.Swamp.Parameterizable { internal class Marker { } }
+namespace dSPACE.Swamp.Primitive { internal class Marker { } }
+namespace torneTec.CANMMErrorHandler { internal class Marker { } }
+namespace torneTec.CANMMGUI.BusMonitorRX { internal class Marker { } }
+namespace torneTec.CANMMGUI.BusMonitorTX { internal class Marker { } }
+namespace torneTec.CANMMGUI.BusMonitoring { internal class Marker { } }
+namespace torneTec.CANMMGUI.ChangesManager { internal class Marker { } }
+namespace torneTec.CANMMGUI.Controls { internal class Marker { } }
+namespace torneTec.CANMMGUI.DSGatewayElements { internal class Marker { } }
+namespace torneTec.CANMMGUI.DiagnosticServices { internal class Marker { } }
+namespace torneTec.CANMMGUI.Dialogs { internal class Marker { } }
+namespace torneTec.CANMMGUI.Exporter { internal class Marker { } }
+namespace torneTec.CANMMGUI.GUIElements { internal class Marker { } }
+namespace torneTec.CANMMGUI.LayoutDesigner { internal class Marker { } }
+namespace torneTec.CANMMGUI.NativeMethods { internal class Marker { } }
+namespace torneTec.CANMMGUI.ResourceEditor { internal class Marker { } }
+namespace tornetec.dscan.busmonitor.GlobalCANReplaySettings { internal class Marker { } }
+namespace tornetec.dscan.busmonitor.GlobalCANSettings { internal class Marker { } }
+namespace tornetec.dscan.busmonitor.GlobalCANTransmitSettings { internal class Marker { } }
