@@ -76,12 +76,15 @@ namespace dSPACE.Settings.WorkspaceSettings { internal class Marker { } }
 namespace dSPACE.Swamp { internal class Marker { } }
 namespace dSPACE.Swamp.Parameterizable { internal class Marker { } }
 namespace dSPACE.Swamp.Primitive { internal class Marker { } }
+namespace torneTec.CANMMConfigDoc { internal class Marker { } }
 namespace torneTec.CANMMErrorHandler { internal class Marker { } }
 namespace torneTec.CANMMGUI.BusMonitorRX { internal class Marker { } }
 namespace torneTec.CANMMGUI.BusMonitorTX { internal class Marker { } }
 namespace torneTec.CANMMGUI.BusMonitoring { internal class Marker { } }
 namespace torneTec.CANMMGUI.ChangesManager { internal class Marker { } }
 namespace torneTec.CANMMGUI.Controls { internal class Marker { } }
+namespace torneTec.CANMMGUI.CustomDialogs { internal class Marker { } }
+namespace torneTec.CANMMGUI.DSBusMonitorGUI { internal class Marker { } }
 namespace torneTec.CANMMGUI.DSGatewayElements { internal class Marker { } }
 namespace torneTec.CANMMGUI.DiagnosticServices { internal class Marker { } }
 namespace torneTec.CANMMGUI.Dialogs { internal class Marker { } }
@@ -90,6 +93,7 @@ namespace torneTec.CANMMGUI.GUIElements { internal class Marker { } }
 namespace torneTec.CANMMGUI.LayoutDesigner { internal class Marker { } }
 namespace torneTec.CANMMGUI.NativeMethods { internal class Marker { } }
 namespace torneTec.CANMMGUI.ResourceEditor { internal class Marker { } }
+namespace torneTec.CANMMGUI.StaticTextMessageBox { internal class Marker { } }
 namespace tornetec.dscan.busmonitor.GlobalCANReplaySettings { internal class Marker { } }
 namespace tornetec.dscan.busmonitor.GlobalCANSettings { internal class Marker { } }
 namespace tornetec.dscan.busmonitor.GlobalCANTransmitSettings { internal class Marker { } }
