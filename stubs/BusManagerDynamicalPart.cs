@@ -43,4 +43,34 @@ namespace BusManagerDynamicalPart
             ICanMessageProperty a_ICanMessageProp, bool IsTXMessage, out string bstrFreeRawMessagesPath);
         bool DeleteMessage(string bstrFreeRawMessagesPath, string bstrSDFName, bool IsTXMessage);
     }
+
+    /// <summary>
+    /// The host's dynamic message component: keeps each message it is asked to create under a
+    /// free raw message path below the given start path, per SDF, until it is deleted.
+    /// </summary>
+    public class DynamicCanMessageHost : IDynamicCanMessage
+    {
+        public readonly System.Collections.Generic.Dictionary<string, ICanMessageProperty> Messages =
+            new System.Collections.Generic.Dictionary<string, ICanMessageProperty>();
+
+        public string GetStartPathFreeRawMessages(string a_ControllerName)
+        {
+            throw new System.NotSupportedException("The plug-in answers this call itself.");
+        }
+
+        public bool CreateMessage(string bstrStartPathFreeRawMessages, string bstrSDFName,
+            ICanMessageProperty a_ICanMessageProp, bool IsTXMessage, out string bstrFreeRawMessagesPath)
+        {
+            int n = 0;
+            do { bstrFreeRawMessagesPath = bstrStartPathFreeRawMessages + "/" + (IsTXMessage ? "TX" : "RX") + "_Raw" + n++; }
+            while (Messages.ContainsKey(bstrSDFName + "|" + bstrFreeRawMessagesPath));
+            Messages[bstrSDFName + "|" + bstrFreeRawMessagesPath] = a_ICanMessageProp;
+            return true;
+        }
+
+        public bool DeleteMessage(string bstrFreeRawMessagesPath, string bstrSDFName, bool IsTXMessage)
+        {
+            return Messages.Remove(bstrSDFName + "|" + bstrFreeRawMessagesPath);
+        }
+    }
 }
