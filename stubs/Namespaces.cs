@@ -11,6 +11,7 @@ namespace CANMMMonitorDAQ_dotNET { internal class Marker { } }
 namespace CanCodingLib { internal class Marker { } }
 namespace ControlDesk { internal class Marker { } }
 namespace CustomControls { internal class Marker { } }
+namespace DBCHandlerServer { internal class Marker { } }
 namespace DSAPFramework { internal class Marker { } }
 namespace DSCSharpTypes.EnumConverter { internal class Marker { } }
 namespace DSCanDatabaseParser_V_2 { internal class Marker { } }
