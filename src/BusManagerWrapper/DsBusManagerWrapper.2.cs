@@ -13,7 +13,7 @@ using tornetec.dscan.busmonitor.GlobalCANSettings;
 using tornetec.dscan.busmonitor.GlobalCANTransmitSettings;
 
 using torneTec.CANMMGUI.NativeMethods;
-using torneTec.CANMMGUI.DSElements;
+using dSPACE.CANMMGUI.DSElements;
 using torneTec.CANMMGUI.GUIElements;
 using torneTec.CANMMGUI.ResourceEditor;
 using torneTec.CANMMGUI.Dialogs;

@@ -9,9 +9,9 @@ namespace BusManagerWrapper
     using BusManagerDynamicalPart;
     using System.Runtime.InteropServices;
     using torneTec.CANMMConfigDoc;
-    using torneTec.CANMMGUI.DSDocumentManager;
+    using dSPACE.CANMMGUI.DSDocumentManager;
     using torneTec.CANMMGUI.CustomDialogs;
-    using torneTec.CANMMGUI.DSElements;
+    using dSPACE.CANMMGUI.DSElements;
     using SwampAssembly;
     using CANMMMonitorDAQ_4dNET;
     using ErrorModuleSupporter;

@@ -11,8 +11,8 @@ namespace BusManagerWrapper
     using Microsoft.ApplicationBlocks.UIProcess;
     using BusManagerDynamicalPart;
     using ErrorModuleSupporter;
-    using torneTec.CANMMGUI.DSDocumentManager;
-    using torneTec.CANMMGUI.DSElements;
+    using dSPACE.CANMMGUI.DSDocumentManager;
+    using dSPACE.CANMMGUI.DSElements;
     using CANMMMonitorDAQ_4dNET;
     using DBCHandlerServerAssembly;
     using DSParAccessAssembly;

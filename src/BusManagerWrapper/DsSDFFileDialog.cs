@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 using System.Xml.Schema;
-using torneTec.CANMMGUI.DSDocumentManager;
+using dSPACE.CANMMGUI.DSDocumentManager;
 
 namespace BusManagerWrapper
 {

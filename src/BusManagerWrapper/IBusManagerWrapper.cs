@@ -5,7 +5,7 @@ using ESDBusMonitor;
 using System.Runtime.InteropServices;
 using SwampAssembly;
 using torneTec.CANMMErrorHandler;
-using torneTec.CANMMGUI.DSDocumentManager;
+using dSPACE.CANMMGUI.DSDocumentManager;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System.Windows.Forms;
 using CANMMMonitorDAQ_4dNET;
