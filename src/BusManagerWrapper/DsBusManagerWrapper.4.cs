@@ -38,7 +38,7 @@ namespace BusManagerWrapper
 
                 // If the message cannot be found in the document, the node is skipped without any
                 // error shown.
-                bool result = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, out msgname);
+                bool result = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, ref msgname);
 
                 if (result)
                 {
@@ -119,7 +119,7 @@ namespace BusManagerWrapper
                 tagMSG tagmsg = (tagMSG)node.Tag;
                 dSPACE.CANMMGUI.DSElements.DSRTIMessage msgname = null;
 
-                bool result = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, out msgname);
+                bool result = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, ref msgname);
                 if (result)
                 {
                     dSPACE.CANMMGUI.DSElements.DSRTICANMMMainBlock mainblock = m_DocumentManager.GetMainBlock(strControllerName, strDBCName, strMainBlockName);
@@ -774,7 +774,7 @@ namespace BusManagerWrapper
                     m_TreeControl.SelectedNode.Tag = tagmsg;
                     dSPACE.CANMMGUI.DSElements.DSRTIMessage msgName = null;
 
-                    bResult = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, out msgName);
+                    bResult = m_DocumentManager.GetRTIMessageByName(strControllerName, strDBCName, strMainBlockName, tagmsg.strMsgName, ref msgName);
                     if (bResult)
                     {
                         dSPACE.CANMMGUI.DSElements.DSRTICANMMMainBlock mainblock = m_DocumentManager.GetMainBlock(strControllerName, strDBCName, strMainBlockName);
