@@ -552,9 +552,3 @@ namespace dSPACE.CANMMGUI.DSDocumentManager
         public DSCANReplaySettings[] GetCANReplaySettings(string a_sController) { return m_Doc.ReplaySettings.Where(s => s.ControllerID == a_sController).ToArray(); }
     }
 }
-
-namespace DSDocumentManager
-{
-    // The namespace is named by a using in src/; a type is needed for it to exist in the assembly.
-    internal class NamespaceMarker { }
-}

@@ -454,9 +454,3 @@ namespace dSPACE.CANMMGUI.DSElements
     public class CANMonitorGeneric { public CANMonitorVarData[] MonitorVarData; }
     public class CANMonitorVarData { public string m_sMonitorVarName, m_sMonitorVarTN; }
 }
-
-namespace dSPACE.CANMMGUI.DSElements.Managers
-{
-    // The namespace is named by a using in src/; a type is needed for it to exist in the assembly.
-    internal class NamespaceMarker { }
-}
