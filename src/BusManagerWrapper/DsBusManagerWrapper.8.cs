@@ -413,7 +413,7 @@ namespace BusManagerWrapper
                 m_oDynamicCANMessage = null;
             }
 
-            if (m_Application != null)
+            if (m_Application != null && Marshal.IsComObject(m_Application))
             {
                 Marshal.ReleaseComObject(m_Application);
                 m_Application = null;

@@ -603,7 +603,7 @@ namespace BusManagerWrapper
 
                 strMessageID = "CAN Bus 1 ==> CAN Bus 2";
                 // Column headline at y = 20. The ECU entries start 35 below it, at y = 55.
-                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true);
+                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                 offset_top_1 += 35;
 
                 // Only the first ECU list of each direction is read. An empty list throws, and the
@@ -619,7 +619,7 @@ namespace BusManagerWrapper
                         // space.
                         if (listECUMsgDir1.Count > 0)
                         {
-                            add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, 20, 0xC8D0D4, "Headline", strECUName, 10, true, false);
+                            add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, 20, 0xC8D0D4, "Headline", strECUName, 10, true, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                             offset_top_1 += 25;
                             CreateMainBlockFilters(border_width_nc, offset_top_1, Layout_Obj, SDFFilepath, sFilename, sGlobalTRCPrefix,
                                                         listECUMsgDir1, out Position_H, out Position_V);
@@ -636,7 +636,7 @@ namespace BusManagerWrapper
                 border_width_nc = Convert.ToInt16(275 + border_width_nc);
                 offset_top_1 = 20;
                 strMessageID = "CAN Bus 1 <== CAN Bus 2";
-                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true);
+                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                 offset_top_1 += 35;
 
                 arrFilterGWBlockTxList = l_ECUListDirection2[0].ECU;
@@ -648,7 +648,7 @@ namespace BusManagerWrapper
                         listECUMsgDir2 = GetTXECUFilterList(strECUName, l_listFilterDirection2);
                         if (listECUMsgDir2.Count > 0)
                         {
-                            add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, 20, 0xC8D0D4, "Headline", strECUName, 10, true, false);
+                            add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, 20, 0xC8D0D4, "Headline", strECUName, 10, true, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                             offset_top_1 += 25;
                             CreateMainBlockFilters(border_width_nc, offset_top_1, Layout_Obj, SDFFilepath, sFilename, sGlobalTRCPrefix,
                                                     listECUMsgDir2, out Position_H, out Position_V);
@@ -732,11 +732,11 @@ namespace BusManagerWrapper
                         // Panel background: 250 wide by 50 high. The message name is drawn at the
                         // top left, offset by 2.
                         add_statictext(Inst, Layout_Obj, Position_H, Position_V, def_width_for_filter, def_row_height_for_static, 0xC8D0D4, "Headline", string.Empty,
-                                        10, false, false);
+                                        10, false, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                         //To Display Message Name
                         add_statictext(Inst, Layout_Obj, Convert.ToInt16(Position_H + arrColOffset[1]), Convert.ToInt16(Position_V + arrColOffset[1]),
                                         def_col_width_for_static, def_height_for_Filter, 0xC8D0D4, "Timeline", Filter.m_Message.m_sName,
-                                        8, false, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentLeft);
+                                        8, false, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentLeft, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
 
                         //To Display No of Hits info
                         strTRC = sGlobalTRCPrefix + Filter["hits"].m_sTRC;
@@ -826,7 +826,7 @@ namespace BusManagerWrapper
                 List<DsGateWayFilter> listECUMsgDir2;
 
                 strMessageID = "CAN Bus 1 ==> CAN Bus 2";
-                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true);
+                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                 offset_top_1 += 35;
 
                 Int16 Position_H;
@@ -840,7 +840,7 @@ namespace BusManagerWrapper
                 border_width_nc = Convert.ToInt16(275);
 
                 strMessageID = "CAN Bus 1 <== CAN Bus 2";
-                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true);
+                add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, def_nc, 0xFE0000, "Headline", strMessageID, 10, true, true, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                 offset_top_1 += 35;
 
                 DsECU[] arrFilterGWBlockTxList = l_ECUListDirection2[0].ECU;
@@ -854,7 +854,7 @@ namespace BusManagerWrapper
                         if (listECUMsgDir2.Count > 0)
                         {
                             add_statictext(Inst, Layout_Obj, border_width_nc, offset_top_1, 250, 20, 0xC8D0D4, "Headline", strECUName,
-                                            10, true, false);
+                                            10, true, false, StaticTextLib.AlignmentHorizontalConstants.AlignmentHorizontalCenter, StaticTextLib.AlignmentVerticalConstants.AlignmentVerticalCenter);
                             offset_top_1 += 25;
                             CreateMainBlockFilters(border_width_nc, offset_top_1, Layout_Obj, SDFFilepath, sFilename, sGlobalTRCPrefix,
                                                     listECUMsgDir2, out Position_H, out Position_V);

@@ -1432,7 +1432,7 @@ namespace BusManagerWrapper
                     // and returns false. The layout added above is kept as it is.
                     if (!isFreeRawMsg && signal.m_DBSignal == null)
                     {
-                        m_ErrorModuleSupporter.CreateError((System.Int64)ErrorModuleSupporter.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
+                        m_ErrorModuleSupporter.CreateError((System.Int64)BusManagerWrapper.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
                             null, null, (ErrorModuleSupporter.DSERRBMW_DialogEnum)ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
                             ref lngError);
 
@@ -1746,7 +1746,7 @@ namespace BusManagerWrapper
 
                     if (!isFreeRawMsg && currentDBSignal.m_DBSignal == null)
                     {
-                        m_ErrorModuleSupporter.CreateError((System.Int64)ErrorModuleSupporter.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
+                        m_ErrorModuleSupporter.CreateError((System.Int64)BusManagerWrapper.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
                         null, null, (ErrorModuleSupporter.DSERRBMW_DialogEnum)ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
                         ref lngError);
 

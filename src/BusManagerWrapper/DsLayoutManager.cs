@@ -45,17 +45,17 @@ namespace BusManagerWrapper
 		/// </summary>
 		public void Dispose()
 		{
-			if(Inst != null)
+			if(Inst != null && Marshal.IsComObject(Inst))
 			{
 				Marshal.ReleaseComObject(Inst);
 			}
 
-			if(instrumentation != null)
+			if(instrumentation != null && Marshal.IsComObject(instrumentation))
 			{
 				Marshal.ReleaseComObject(instrumentation);
 			}
 
-			if(dsicomponent != null)
+			if(dsicomponent != null && Marshal.IsComObject(dsicomponent))
 			{
 				Marshal.ReleaseComObject(dsicomponent);
 			}
@@ -69,19 +69,19 @@ namespace BusManagerWrapper
 		/// </summary>
 		~DsLayoutManager()
 		{
-			if(Inst != null)
+			if(Inst != null && Marshal.IsComObject(Inst))
 			{
 				Marshal.ReleaseComObject(Inst);
 				Inst = null;
 			}
 
-			if(instrumentation != null)
+			if(instrumentation != null && Marshal.IsComObject(instrumentation))
 			{
 				Marshal.ReleaseComObject(instrumentation);
 				instrumentation = null;
 			}
 
-			if(dsicomponent != null)
+			if(dsicomponent != null && Marshal.IsComObject(dsicomponent))
 			{
 				Marshal.ReleaseComObject(dsicomponent);
 				dsicomponent = null;
@@ -155,8 +155,8 @@ namespace BusManagerWrapper
 				SText.Color = Crcinstcolor;
 			}
 			SText.Background.Color = Inst_Color;
-			SText.Border.BevelInnerStyle = BevelStyleConstants.invisible;
-			SText.Border.BevelOuterStyle = BevelStyleConstants.invisible;
+			SText.Border.BevelInnerStyle = StaticTextLib.BevelStyleConstants.invisible;
+			SText.Border.BevelOuterStyle = StaticTextLib.BevelStyleConstants.invisible;
 			SText = null;
 		}
 

@@ -30,16 +30,16 @@ namespace BusManagerWrapper
         /// </summary>
         public void Dispose()
         {
-            if (null != m_ParameterEditor)
+            if (null != m_ParameterEditor && Marshal.IsComObject(m_ParameterEditor))
                 Marshal.ReleaseComObject(m_ParameterEditor);
 
-            if (null != m_VariableBrowser)
+            if (null != m_VariableBrowser && Marshal.IsComObject(m_VariableBrowser))
                 Marshal.ReleaseComObject(m_VariableBrowser);
 
-            if (null != m_SignalTree)
+            if (null != m_SignalTree && Marshal.IsComObject(m_SignalTree))
                 Marshal.ReleaseComObject(m_SignalTree);
 
-            if (null != m_DSParAccess)
+            if (null != m_DSParAccess && Marshal.IsComObject(m_DSParAccess))
                 Marshal.ReleaseComObject(m_DSParAccess);
 
             // A forced collection lets the runtime drop its COM wrappers promptly, so the
@@ -51,25 +51,25 @@ namespace BusManagerWrapper
 
         ~DsParameterEditorWrapper()
         {
-            if (null != m_ParameterEditor)
+            if (null != m_ParameterEditor && Marshal.IsComObject(m_ParameterEditor))
             {
                 Marshal.ReleaseComObject(m_ParameterEditor);
                 m_ParameterEditor = null;
             }
 
-            if (null != m_VariableBrowser)
+            if (null != m_VariableBrowser && Marshal.IsComObject(m_VariableBrowser))
             {
                 Marshal.ReleaseComObject(m_VariableBrowser);
                 m_VariableBrowser = null;
             }
 
-            if (null != m_SignalTree)
+            if (null != m_SignalTree && Marshal.IsComObject(m_SignalTree))
             {
                 Marshal.ReleaseComObject(m_SignalTree);
                 m_SignalTree = null;
             }
 
-            if (null != m_DSParAccess)
+            if (null != m_DSParAccess && Marshal.IsComObject(m_DSParAccess))
             {
                 Marshal.ReleaseComObject(m_DSParAccess);
                 m_DSParAccess = null;
