@@ -380,13 +380,13 @@ namespace BusManagerWrapper
 
             // The COM wrappers are released explicitly with ReleaseComObject instead of waiting
             // for finalization. Each field is nulled afterward so a second Dispose call skips it.
-            if (m_CANReplay != null)
+            if (m_CANReplay != null && Marshal.IsComObject(m_CANReplay))
             {
                 Marshal.ReleaseComObject(m_CANReplay);
                 m_CANReplay = null;
             }
 
-            if (m_BusMonitorViewHelper != null)
+            if (m_BusMonitorViewHelper != null && Marshal.IsComObject(m_BusMonitorViewHelper))
             {
                 Marshal.ReleaseComObject(m_BusMonitorViewHelper);
                 m_BusMonitorViewHelper = null;
@@ -394,20 +394,20 @@ namespace BusManagerWrapper
 
             // Once the error module is released, any later error path in this class that calls
             // m_ErrorModuleSupporter will throw a NullReferenceException.
-            if (m_ErrorModuleSupporter != null)
+            if (m_ErrorModuleSupporter != null && Marshal.IsComObject(m_ErrorModuleSupporter))
             {
                 Marshal.ReleaseComObject(m_ErrorModuleSupporter);
                 m_ErrorModuleSupporter = null;
             }
 
-            if (m_CANMMMonitorDAQ != null)
+            if (m_CANMMMonitorDAQ != null && Marshal.IsComObject(m_CANMMMonitorDAQ))
             {
                 Marshal.ReleaseComObject(m_CANMMMonitorDAQ);
                 m_CANMMMonitorDAQ = null;
             }
 
 
-            if (m_oDynamicCANMessage != null)
+            if (m_oDynamicCANMessage != null && Marshal.IsComObject(m_oDynamicCANMessage))
             {
                 Marshal.ReleaseComObject(m_oDynamicCANMessage);
                 m_oDynamicCANMessage = null;
