@@ -1,5 +1,14 @@
 namespace BusManagerWrapper
 {
+    /// <summary>
+    /// Image indexes of a monitor filter node, as InitImageList adds them: 37 inactive, 38 active.
+    /// </summary>
+    public enum BMW_FILTERNODE_IMAGE_INDEX
+    {
+        BMW_FILTEROFF = 37,
+        BMW_FILTERON = 38,
+    }
+
     public enum EActor
     {
         EActor_Invalid = -1,
@@ -65,6 +74,7 @@ namespace BusManagerWrapper
 
     public enum ECANMessageField
     {
+        None = -1,
         MsgID,
         Direction,
         DataLen,
@@ -230,5 +240,15 @@ namespace BusManagerWrapper
         ADD_OPEN_DETAILS,
         REVOKE_OPEN_DETAILS,
         SET_GLOBAL_DETAILS,
+    }
+
+    /// <summary>
+    /// Indexes into the tree's image list; InitImageList adds MonitorFilter at 37 and
+    /// MonitorFilter_Active at 38.
+    /// </summary>
+    public enum TreeIcons
+    {
+        MFE = 37,
+        MFE_ACTIVE = 38,
     }
 }

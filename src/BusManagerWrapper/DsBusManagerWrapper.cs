@@ -189,16 +189,6 @@ namespace BusManagerWrapper
 		private bool m_bIsSDFReload;
 
 		private List<OpenLayoutDetails> m_listOpenLayouts;
-		//All layouts that are opened related to one SystemDecoratorFile(SDF)
-		struct OpenLayoutDetails
-		{
-			public string strLayoutName;
-			public string strControllerName;
-			public string strMainBlockName;
-			public string strMsgName;
-			public string strMsgID;
-			public string strOpenViewType;
-		}
 
 		public DsBusManagerWrapper()
 		{
@@ -293,13 +283,6 @@ namespace BusManagerWrapper
 			oLayoutDetails.sVersionNumber = sVersionNumber;
 			oLayoutDetails.sOpenViewType = "GW";
 			m_listOpenGatewayBlockLayouts.Add(oLayoutDetails);
-		}
-
-		struct OpenGateWayBlockLayoutDetails
-		{
-			public string strLayoutName;
-			public string sVersionNumber;
-			public string sOpenViewType;
 		}
 
 		public void RemoveGatewayBlockLayoutDetails(string strLayoutName, string strVersionNumber)
@@ -506,7 +489,7 @@ namespace BusManagerWrapper
 		{
 			//Look for Settings
 			DsCANReplaySettingsData oReplaySettings = null;
-			DsCANReplayDlg oCanReplayDlg = new DsCANReplayDlg(ControllerID, FilterID, CanReplay.EActor.EActor_Create);
+			DsCANReplayDlg oCanReplayDlg = new DsCANReplayDlg(ControllerID, FilterID, EActor.EActor_Create);
 			// Settings are stored only when the dialog is confirmed with OK. On cancel this
 			// returns null and nothing is added to the handler.
 			if (DialogResult.OK == oCanReplayDlg.ShowDialog())

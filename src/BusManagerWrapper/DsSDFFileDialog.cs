@@ -524,7 +524,7 @@ namespace BusManagerWrapper
         private string IsValidFileFormat()
         {
             string filePath = String.Empty;
-            string result = System.Environment.GetEnvironmentVariable(GUIResource.STR_XSD_torneTec_Root);
+            string result = System.Environment.GetEnvironmentVariable(GUIResource.STR_XSD_dSPACE_Root);
             if (result == null)
             {
                 return filePath;

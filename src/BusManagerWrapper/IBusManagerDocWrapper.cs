@@ -19,6 +19,9 @@ namespace BusManagerWrapper
     {
         ESDFDialog,
         EBusManagerDialog,
+        ConfigurePlatform,
+        // The new-document dialog opened with ESDFDialog asks for an SDF file.
+        CREATE_NEW_CAN_CONFIGURATION = ESDFDialog,
     }
     #region Interface
     // Interface to be given to user of Bus Manager

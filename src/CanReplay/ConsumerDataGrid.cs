@@ -21,7 +21,7 @@ namespace CanReplay
         /// notifications off for all of them.
         /// </summary>
         public static eGridView m_DataGridView;
-        protected override void UpdateProgress(BusManagerDynamicalPart.ICanReplayer oCanReplayer)
+        protected override void UpdateProgress(CanReplay.ICanReplayer oCanReplayer)
         {
             // The row is created the first time an update arrives, so a consumer that never
             // reports gets no row.
@@ -31,7 +31,7 @@ namespace CanReplay
             }
             AddColumValue(ColPercentage, oCanReplayer.PercentageProgress);
         }
-        protected override void UpdateState(BusManagerDynamicalPart.ICanReplayer oCanReplayer, string StatusText)
+        protected override void UpdateState(CanReplay.ICanReplayer oCanReplayer, string StatusText)
         {
             if (m_DataGridViewRow == null)
             {
@@ -47,7 +47,7 @@ namespace CanReplay
             // own cell.
             m_DataGridView.Refresh();
         }
-        protected void Initialize(BusManagerDynamicalPart.ICanReplayer oCanReplayer, string StatusText)
+        protected void Initialize(CanReplay.ICanReplayer oCanReplayer, string StatusText)
         {
             if (m_DataGridViewRow == null)
             {
