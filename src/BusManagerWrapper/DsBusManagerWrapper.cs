@@ -189,6 +189,7 @@ namespace BusManagerWrapper
 		private bool m_bIsSDFReload;
 
 		private List<OpenLayoutDetails> m_listOpenLayouts;
+		//All layouts that are opened related to one SystemDecoratorFile(SDF)
 
 		public DsBusManagerWrapper()
 		{
