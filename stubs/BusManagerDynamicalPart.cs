@@ -28,6 +28,7 @@ namespace BusManagerDynamicalPart
     {
         bool ReplayMessages(string bstrControllerId, string bstrStartPathFreeRawMessages, string bstrSDFFilePath,
             IReplaySettings a_IReplaySettings, string[] arrMessages, int nMessageCount, bool bIsFinished);
+        void Activate(string bstrControllerId, bool bActivate);
     }
 
     /// <summary>Properties of a message that the host creates dynamically.</summary>
