@@ -30,7 +30,6 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Xml.Serialization;
 using Microsoft.ApplicationBlocks.UIProcess;
-using STreeListView;
 using dSPACE.CANMMGUI.DSCheckBoxListViewer;
 using IndexedSTreeListViewer;
 using BusMonitorViewHelper;

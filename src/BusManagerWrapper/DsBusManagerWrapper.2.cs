@@ -6,7 +6,6 @@ using System.Drawing.Printing;
 using System.ComponentModel;
 using Microsoft.Win32;
 
-using STreeListView;
 
 using tornetec.dscan.busmonitor.GlobalCANReplaySettings;
 using tornetec.dscan.busmonitor.GlobalCANSettings;

@@ -201,12 +201,12 @@ namespace BusManagerWrapper
             if (a_result == false)
             {
                 long nRetID = 0;
-                BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult;
+                global::ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
                 // Dialog kind 1 shows the error to the user. The log entry below uses kind 0,
                 // which creates no dialog.
-                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)1, out nRetID);
-                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, out UsrResult);
-                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)0, out nRetID);
+                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)1, ref nRetID);
+                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, ref UsrResult);
+                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)0, ref nRetID);
             }
 
             a_tagmsg.strRXLayoutName = strLayout;
@@ -234,10 +234,10 @@ namespace BusManagerWrapper
             if (a_result == false)
             {
                 long nRetID = 0;
-                BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult;
-                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)1, out nRetID);
-                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, out UsrResult);
-                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)0, out nRetID);
+                global::ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
+                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)1, ref nRetID);
+                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, ref UsrResult);
+                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)0, ref nRetID);
 
             }
 
@@ -428,13 +428,13 @@ namespace BusManagerWrapper
                 catch (Exception)
                 {
                     long nRetID = 0;
-                    BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult;
-                    m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_ACTIVATEDB_ERROR, null, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)1, out nRetID);
-                    m_ErrorModuleSupporter.DisplayLastError(nRetID, true, out UsrResult);
+                    global::ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
+                    m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_ACTIVATEDB_ERROR, null, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)1, ref nRetID);
+                    m_ErrorModuleSupporter.DisplayLastError(nRetID, true, ref UsrResult);
                     // param holds whichever path was being written when the exception was raised,
                     // so the log shows the parameter that failed.
-                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_WRITEPARAM_ERROR, param, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)0, out nRetID);
-                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_ACTIVATEDB_ERROR, null, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)0, out nRetID);
+                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_WRITEPARAM_ERROR, param, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)0, ref nRetID);
+                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_ACTIVATEDB_ERROR, null, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)0, ref nRetID);
 
 
                 }
@@ -469,10 +469,10 @@ namespace BusManagerWrapper
             if (result == false)
             {
                 long nRetID = 0;
-                BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult;
-                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)1, out nRetID);
-                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, out UsrResult);
-                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum)0, out nRetID);
+                global::ErrorModuleSupporter.DSERRBMW_UserEnum UsrResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
+                m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)1, ref nRetID);
+                m_ErrorModuleSupporter.DisplayLastError(nRetID, true, ref UsrResult);
+                m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_LAYOUT_ERROR, strLayout, null, (global::ErrorModuleSupporter.DSERRBMW_DialogEnum)0, ref nRetID);
             }
       
             // The view is recorded only if no open-view entry has the same name yet, so repeated
@@ -837,7 +837,7 @@ namespace BusManagerWrapper
                 {
                     //Loading a document...
                     long nRetID = 0;
-                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_DOCMGRINST_INFO, null, null, BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_NONE, out nRetID);
+                    m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_DOCMGRINST_INFO, null, null, global::ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_NONE, ref nRetID);
                     // The document name is only recorded after a successful first load.
                     m_DocumentManager.CANMMDocumentName = strDocumentPath;
                 }
@@ -917,11 +917,11 @@ namespace BusManagerWrapper
         private void DisplaySDFError(string strSourceSDF)
         {
             long result = 0;
-            m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_SDFFILENOTFOUND_ERROR, strSourceSDF, null, BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_MSGBOX, out result);
-            BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum enumUserResult;
+            m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_SDFFILENOTFOUND_ERROR, strSourceSDF, null, global::ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_MSGBOX, ref result);
+            global::ErrorModuleSupporter.DSERRBMW_UserEnum enumUserResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
                     
-            m_ErrorModuleSupporter.DisplayLastError(result, true, out enumUserResult);
-            m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_SDFFILENOTFOUND_ERROR, strSourceSDF, null, BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_NONE, out result);
+            m_ErrorModuleSupporter.DisplayLastError(result, true, ref enumUserResult);
+            m_ErrorModuleSupporter.CreateLog((long)DSErrorConstants.IDS_SDFFILENOTFOUND_ERROR, strSourceSDF, null, global::ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_NONE, ref result);
         }
 
         /// <summary>
@@ -978,8 +978,8 @@ namespace BusManagerWrapper
                     // compliance so that the earlier state is kept on disk.
                     if (m_bIsSDFReload)
                     {
-                        BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum enumUsrResult = DisplayYesNoDLG(DSErrorConstants.IDS_BUSMGRRELOAD_INFO);
-                        if (enumUsrResult == BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum.DSERRBMW_USER_YES)
+                        global::ErrorModuleSupporter.DSERRBMW_UserEnum enumUsrResult = DisplayYesNoDLG(DSErrorConstants.IDS_BUSMGRRELOAD_INFO);
+                        if (enumUsrResult == global::ErrorModuleSupporter.DSERRBMW_UserEnum.DSERRBMW_USER_YES)
                         {
                             SaveDocument();
                             Comply(arrRTIDocPaths, newGuid);
@@ -1088,13 +1088,13 @@ namespace BusManagerWrapper
         /// <summary>
         /// Shows a yes/no warning for the given message constant and returns the user's choice.
         /// </summary>
-        private BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum DisplayYesNoDLG(int errorConstant)
+        private global::ErrorModuleSupporter.DSERRBMW_UserEnum DisplayYesNoDLG(int errorConstant)
         {
             long result = 0;
-            m_ErrorModuleSupporter.CreateWarning((long)errorConstant, null, null, BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_YESNO, out result);
+            m_ErrorModuleSupporter.CreateWarning((long)errorConstant, null, null, global::ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_YESNO, ref result);
             
-            BusManagerWrapper.ErrorModuleSupporter.DSERRBMW_UserEnum enumUserResult;
-            m_ErrorModuleSupporter.DisplayLastError(result, true, out enumUserResult);
+            global::ErrorModuleSupporter.DSERRBMW_UserEnum enumUserResult = default(global::ErrorModuleSupporter.DSERRBMW_UserEnum);
+            m_ErrorModuleSupporter.DisplayLastError(result, true, ref enumUserResult);
 
             return enumUserResult;
         }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Timers;
 using System.Diagnostics;
 using DBCHandlerServerAssembly;
-using STreeListView;
 using ErrorModuleSupporter;
 using DSLayoutManager;
 using DSLayoutManager.MessageLayout;

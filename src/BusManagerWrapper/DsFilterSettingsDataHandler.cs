@@ -81,7 +81,7 @@ namespace BusManagerWrapper
                 // it; the return value of 0 tells the caller that nothing was added.
                 m_ErrorModuleSupporter.CreateWarning(System.Convert.ToInt64(DSErrorConstants.IDS_GETINVALIDFILTERID_ERROR), null,
                                                      null, ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                     out lErrorId);
+                                                     ref lErrorId);
             }
 
             return ui16FilterID;
@@ -114,8 +114,8 @@ namespace BusManagerWrapper
                     m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_UPDATE_FILTERDATA_ERROR),
                                                        null, null,
                                                        ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                       out lErrorId);
-                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                       ref lErrorId);
+                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
                 }
             }
             else
@@ -123,8 +123,8 @@ namespace BusManagerWrapper
                 m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_UPDATE_FILTERDATA_ERROR),
                                                    null, null,
                                                    ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                   out lErrorId);
-                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                   ref lErrorId);
+                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
             }
             return bResult;
         }
@@ -156,8 +156,8 @@ namespace BusManagerWrapper
                     m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_DELETEFILTER_ERROR),
                                                        null, null,
                                                        ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                       out lErrorId);
-                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                       ref lErrorId);
+                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
                 }
             }
             else
@@ -165,8 +165,8 @@ namespace BusManagerWrapper
                 m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_DELETEFILTER_ERROR),
                                                    null, null,
                                                    ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                   out lErrorId);
-                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                   ref lErrorId);
+                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
             }
             return bResult;
         }
@@ -222,8 +222,8 @@ namespace BusManagerWrapper
                     m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_LOADINGFILTER_ERROR),
                                                        null, null,
                                                        ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                       out lErrorId);
-                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                       ref lErrorId);
+                    m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
                 }
             }
             else
@@ -231,8 +231,8 @@ namespace BusManagerWrapper
                 m_ErrorModuleSupporter.CreateError(System.Convert.ToInt64(DSErrorConstants.IDS_LOADINGFILTER_ERROR),
                                                    null, null,
                                                    ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG0,
-                                                   out lErrorId);
-                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, out pressedBut);
+                                                   ref lErrorId);
+                m_ErrorModuleSupporter.DisplayLastError(lErrorId, true, ref pressedBut);
             }
             return DSFilterSetting;
         }

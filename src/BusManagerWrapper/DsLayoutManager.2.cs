@@ -8,7 +8,6 @@ using DSDocumentManager;
 using ErrorModuleSupporter;
 using System.Windows;
 
-using STreeListView;
 
 using SwampAssembly;
 using ComponentAssembly;
