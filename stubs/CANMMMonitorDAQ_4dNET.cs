@@ -36,6 +36,7 @@ namespace CANMMMonitorDAQ_4dNET
         }
 
         private readonly Dictionary<string, Queue<Frame>> m_Queues = new Dictionary<string, Queue<Frame>>();
+        private readonly Dictionary<string, bool> m_Active = new Dictionary<string, bool>();
         private readonly Stopwatch m_Clock = Stopwatch.StartNew();
 
         public int BufferSize { get; private set; }
@@ -80,6 +81,12 @@ namespace CANMMMonitorDAQ_4dNET
             return true;
         }
 
+        /// <summary>Switches the replay of a controller on or off; frames of a switched off one are dropped.</summary>
+        public void Activate(string bstrControllerId, bool bActivate)
+        {
+            lock (m_Queues) m_Active[bstrControllerId ?? string.Empty] = bActivate;
+        }
+
         /// <summary>
         /// Sends the replay frames ("time,id,length,0X&lt;data bytes in hex&gt;L") on the controller.
         /// They keep their spacing in time, starting now. False if a frame could not be read.
@@ -93,6 +100,8 @@ namespace CANMMMonitorDAQ_4dNET
             int count = arrMessages == null ? 0 : Math.Min(nMessageCount, arrMessages.Length);
             lock (m_Queues)
             {
+                bool active;
+                if (m_Active.TryGetValue(bstrControllerId ?? string.Empty, out active) && !active) return true;
                 Queue<Frame> queue;
                 if (!m_Queues.TryGetValue(bstrControllerId ?? string.Empty, out queue))
                     m_Queues[bstrControllerId ?? string.Empty] = queue = new Queue<Frame>();

@@ -229,11 +229,11 @@ namespace SComponents.Controls
             base.OnMouseClick(e);
         }
 
-        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        protected override void OnItemActivate(EventArgs e)
         {
-            ListViewHitTestInfo hit = HitTest(e.Location);
-            if (hit.Item != null && hit.Item.Bounds.Left + 24 <= e.X) Toggle(hit.Item.Index, null);
-            base.OnMouseDoubleClick(e);
+            // Double click or Enter on a top row toggles it.
+            if (SelectedIndices.Count > 0) Toggle(SelectedIndices[0], null);
+            base.OnItemActivate(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
