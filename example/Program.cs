@@ -47,8 +47,12 @@ static class Program
         Add(menu, "&Replay", "S&top", () => wrapper.StopCanReplay());
         daq.Tick += (s, e) => { wrapper.OnPrepareDAQDataFetch(); wrapper.OnCompleteDAQDataFetch(); };
 
+        BusMonitorViewHelper.BusMonitorViewHelperStub views = new BusMonitorViewHelper.BusMonitorViewHelperStub();
+        views.ViewResized += (h, width, height) => wrapper.OnReSizeBusMonitorWindow(h, height, width);
+        views.ViewClosed += h => wrapper.OnCloseBusMonitorWindow(h);
+        bus.ResolveCANUniqueID = wrapper.GetCANUniqueIDOnControllerName;
         doc.SetBusManagerWrapper(wrapper, new ErrorModuleSupporter.ConsoleErrorModuleSupporter(), bus,
-            new BusMonitorViewHelper.BusMonitorViewHelperStub(), bus, new BusManagerDynamicalPart.DynamicCanMessageHost());
+            views, bus, new BusManagerDynamicalPart.DynamicCanMessageHost());
         wrapper.Create(new SwampAssembly._Application(), panel.Handle.ToInt32());
         panel.Resize += (s, e) => wrapper.SetWindowPos(0, 0, panel.ClientSize.Width, panel.ClientSize.Height);
         form.Shown += (s, e) => wrapper.SetWindowPos(0, 0, panel.ClientSize.Width, panel.ClientSize.Height);
