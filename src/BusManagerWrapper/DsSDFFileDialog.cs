@@ -594,9 +594,8 @@ namespace BusManagerWrapper
 
                                 //Set validation property
                                 xmlValidatingReader.ValidationType = ValidationType.Schema;
-                                // No resolver, so external DTDs or schema locations named in the
-                                // file are not fetched.
-                                xmlValidatingReader.XmlResolver = null;
+                                // The default resolver stays: under Mono a null resolver drops the
+                                // schema added above, so nothing would be validated.
 
                                 //Validate the element
                                 xmlValidatingReader.ValidationEventHandler += new ValidationEventHandler(this.ValidateXMLCallBack);
