@@ -143,7 +143,7 @@ namespace dSPACE.CANMMGUI.DSElements
     public class DSRTIECUContainer
     {
         public int m_iECUCount;
-        public DSRTIECUSettings[] ECUList;
+        public DSRTIECUSettings[] ECUList = new DSRTIECUSettings[0];
         public DSRTIECUSettings this[string name] { get { return Arr.Find(ECUList, e => e.m_sName == name); } }
     }
 

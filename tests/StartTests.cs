@@ -14,8 +14,8 @@ namespace BusManagerWrapper.Tests
                 Assert.True(host.New());
                 TreeNode root = host.Tree.Nodes[0];
                 string all = string.Join("|", Flatten(root.Nodes).Select(n => n.Text));
-                Assert.Contains("CAN1", all);
                 Assert.Contains("CAN2", all);
+                Assert.Contains("EngineSpeed", all);
             }
         }
 
