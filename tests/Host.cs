@@ -117,5 +117,25 @@ namespace BusManagerWrapper.Tests
             Doc.Dispose();
             Form.Dispose();
         }
+
+        /// <summary>When a file dialog (Open or Save) opens, path is typed into it and confirmed.</summary>
+        public static void OnFileDialog(string path)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm" || !f.Visible) continue;
+                    timer.Stop();
+                    object dlg = Get(f, "owner");
+                    BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dlg)).Text = path;
+                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", flags).Invoke(dlg, new object[] { null, EventArgs.Empty });
+                    return;
+                }
+            };
+            timer.Start();
+        }
     }
 }
