@@ -90,5 +90,203 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal("ERXmessage", filters["CAN1"].ToString());
             }
         }
+    
+
+        [Fact]
+        public void NewWithAnRtiDocumentThatBreaksTheSchemaShowsTheErrorReport()
+        {
+            using (Host host = new Host())
+            {
+                File.WriteAllText(host.File_("Broken.sdf"), File.ReadAllText(host.File_("Sample.sdf")));
+                File.WriteAllText(host.File_("Broken_RTICANMM.cancfg"), "<?xml version=\"1.0\"?>\n<WrongRoot GUID=\"1\" />");
+                bool[] stayed = FillSdfDialog(host.File_("Broken.sdf"), "Board1");
+                Assert.False(host.Doc.OnNewDocument(0, new string[0], new string[0], new int[0], 0));
+                Assert.True(stayed[0]);
+                Assert.Contains(Host.MessageBoxes, m => m.Contains("WrongRoot"));
+                Assert.False(host.Wrapper.BusManagerExists());
+            }
+        }
+
+        [Fact]
+        public void SdfAndPlatformQueries()
+        {
+            using (Host host = new Host())
+            {
+                string sdf = host.File_("Sample.sdf"), cancfg = host.File_("Sample_RTICANMM.cancfg");
+                string[] docs, platforms;
+                Assert.True(host.Doc.GetRTIDocuments(sdf, out docs, out platforms));
+                Assert.Equal(new[] { cancfg }, docs);
+                Assert.Equal(new[] { "Board1" }, platforms);
+                Assert.False(host.Doc.GetRTIDocuments(host.File_("Missing.sdf"), out docs, out platforms));
+                File.WriteAllText(host.File_("NoType.sdf"), "[System]\nRTP=RTP1\n");
+                Assert.False(host.Doc.GetRTIDocuments(host.File_("NoType.sdf"), out docs, out platforms));
+                Assert.Contains(host.Errors.Entries, e => e.Kind == "error" && e.Id == DSErrorConstants.IDS_SDFSYSTEMTYPE_ERROR);
+
+                Assert.Equal(new[] { "Board1", "Board2" }, host.Doc.GetRegisteredPlatforms(new[] { "Board1" }, DIALOGTYPE.ESDFDialog));
+                Assert.Null(host.Doc.GetRegisteredPlatforms(new string[0], DIALOGTYPE.ESDFDialog));
+                Assert.Contains(host.Errors.Entries, e => e.Id == DSErrorConstants.IDS_CONFIGPLATFORM_ERROR);
+
+                Assert.False(host.Wrapper.BusManagerExists());
+                Assert.True(host.New());
+                Assert.True(host.Wrapper.BusManagerExists());
+                Assert.Equal(new[] { "Board1" }, host.Doc.GetConfiguredPlatforms());
+                Assert.Equal("Board1", host.Wrapper.GetCurrentBoard());
+                Assert.Equal(sdf, host.Wrapper.GetSourceSDF());
+                Assert.Equal(sdf, host.Wrapper.GetCurrentSDFFilePath());
+                // A new document counts as modified until it is saved.
+                Assert.True(host.Wrapper.GetModified());
+
+                bool exists; string file;
+                host.Wrapper.GetBusManagerFile(out exists, out file);
+                Assert.False(exists);
+                string xml = host.File_("Saved.xml");
+                Host.OnFileDialog(xml);
+                Assert.True(host.Doc.OnSaveDocument());
+                host.Wrapper.GetBusManagerFile(out exists, out file);
+                Assert.True(exists);
+                Assert.Equal(xml, file);
+                bool isBm = false;
+                host.Wrapper.CheckWhetherBusManagerFile(xml, ref isBm);
+                Assert.True(isBm);
+                host.Wrapper.CheckWhetherBusManagerFile(cancfg, ref isBm);
+                Assert.False(isBm);
+
+                host.Wrapper.SetSDFFilePresent(false);
+                Assert.False(host.Wrapper.GetSDFFilePresent());
+                Assert.False(host.Tree.Enabled);
+                host.Wrapper.SetSDFFilePresent(true);
+                Assert.True(host.Tree.Enabled);
+            }
+        }
+
+        [Fact]
+        public void LoadFromExperimentOpensTheSavedConfiguration()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                string tree = Texts(host.Tree);
+                string xml = host.File_("Saved.xml");
+                Host.OnFileDialog(xml);
+                Assert.True(host.Doc.OnSaveDocumentAs());
+
+                Assert.Equal(1, host.Wrapper.LoadBusManagerFromExperiment("Exp1", xml, 0));
+                Assert.True(host.Wrapper.BusManagerExists());
+                Assert.Equal(tree, Texts(host.Tree));
+                string owner = null;
+                host.Wrapper.GetOwningExperiment(ref owner);
+                Assert.Equal("Exp1", owner);
+
+                Assert.Equal(1, host.Wrapper.LoadBusManagerFromExperiment2("Exp2", xml, 1,
+                    new[] { host.File_("Sample.sdf") }, new[] { "Board1" }, new[] { 0 }, 0));
+                Assert.Equal(tree, Texts(host.Tree));
+                Assert.Equal("Board1", host.Wrapper.GetCurrentBoard());
+                host.Wrapper.GetOwningExperiment(ref owner);
+                Assert.Equal("Exp2", owner);
+            }
+        }
+
+        [Fact]
+        public void SdfReloadFollowsTheChangedRtiDocument()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                Host.OnFileDialog(host.File_("Saved.xml"));
+                Assert.True(host.Doc.OnSaveDocumentAs());
+                Assert.Contains("BodyStatus", Texts(host.Tree));
+
+                // The RTI build writes the document anew: a message less and a new GUID.
+                string cancfg = host.File_("Sample_RTICANMM.cancfg");
+                string text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(cancfg),
+                    "<Message m_sName=\"BodyStatus\".*?</Message>", "", System.Text.RegularExpressions.RegexOptions.Singleline);
+                File.WriteAllText(cancfg, text.Replace("6f1c2a4e-3b7d-4c8e-9a21-5d0e7f3b9c11", "7a2d3b5f-0000-4c8e-9a21-5d0e7f3b9c12"));
+
+                Assert.Equal(1, host.Wrapper.OnSDFFileReloaded(0));
+                Assert.DoesNotContain("BodyStatus", Texts(host.Tree));
+                Assert.Contains("EngineSpeed", Texts(host.Tree));
+            }
+        }
+
+        /// <summary>
+        /// The host starts the application with CAN1's variation variable at 0 (the variation of
+        /// CAN1's database) and lets the wrapper's timer tick; returns that database's node.
+        /// </summary>
+        static TreeNode RunApplication(Host host)
+        {
+            TreeNode db = Flatten(host.Tree.Nodes).First(n => n.Text == "CAN1").Nodes[0];
+            int normal = db.ImageIndex;
+            var app = (SwampAssembly._Application)Host.Get(host.Wrapper, "m_Application");
+            var browser = ((ComponentAssembly.HierarchyBrowserComponent)app.get_GetComponent("HierarchyBrowser.Component")).VariableBrowser;
+            var access = (DSParAccessAssembly.DSParAccess)browser.GetInterfaceByString("{86DB47F6-E6D9-4B49-8800-C9700D06DA1C}");
+            access.WriteParameter2("\"CAN1\"/\"_Variation\"", (byte)0, 1);
+
+            host.Wrapper.SetCurrentAppBoardStatus(1, new[] { host.File_("Sample.sdf") }, new[] { "Board1" }, new[] { 1 });
+            host.Wrapper.SetApplicationRunning(true);
+            DateTime end = DateTime.Now.AddSeconds(6);
+            while (db.ImageIndex == normal && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return db;
+        }
+
+        [Fact]
+        public void RunningApplicationMarksTheActiveDatabase()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode db = RunApplication(host);
+                Assert.Equal(2, db.ImageIndex);
+
+                host.Wrapper.SetApplicationRunning(false);
+                Assert.Equal(3, db.ImageIndex);
+            }
+        }
+
+        [Fact]
+        public void ExperimentOwnershipIsKeptAndRemoved()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                host.Wrapper.SetOwningExperiment("Exp1");
+                host.Wrapper.SetOwningOpenStatus(true);
+                Assert.True(host.Wrapper.GetModified());
+                string owner = null;
+                bool open = false;
+                host.Wrapper.GetOwningExperiment(ref owner);
+                host.Wrapper.GetOwningOpenStatus(ref open);
+                Assert.Equal("Exp1", owner);
+                Assert.True(open);
+
+                host.Wrapper.RemoveFromExperiment();
+                host.Wrapper.GetOwningExperiment(ref owner);
+                host.Wrapper.GetOwningOpenStatus(ref open);
+                Assert.Null(owner);
+                Assert.False(open);
+            }
+        }
+
+        [Fact]
+        public void DynamicMessagesGoToTheHostUnderTheControllersTrcPrefix()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                RunApplication(host);
+                string start = host.Wrapper.GetStartPathFreeRawMessages("CAN1");
+                Assert.Equal("Model Root/CAN1/", start);
+
+                string path;
+                Assert.True(host.Wrapper.CreateMessage(start, host.File_("Sample.sdf"), null, true, out path));
+                Assert.StartsWith(start, path);
+                Assert.Single(host.Dynamic.Messages);
+                Assert.True(host.Wrapper.DeleteMessage(path, host.File_("Sample.sdf"), true));
+                Assert.Empty(host.Dynamic.Messages);
+            }
+        }
     }
 }
