@@ -177,9 +177,9 @@ namespace dSPACE.CANMMGUI.DSDocumentManager
             if (a_sFileName != null) CANMMDocumentName = Path.Combine(a_sFilePath ?? "", a_sFileName);
         }
 
-        public bool GetLayoutNameConfig(out string a_sRXLayoutName, out string a_sTXLayoutName)
+        public bool GetLayoutNameConfig(out string a_sTXLayoutName, out string a_sRXLayoutName)
         {
-            a_sRXLayoutName = m_Doc.RXLayoutName; a_sTXLayoutName = m_Doc.TXLayoutName;
+            a_sTXLayoutName = m_Doc.TXLayoutName; a_sRXLayoutName = m_Doc.RXLayoutName;
             return a_sRXLayoutName != null || a_sTXLayoutName != null;
         }
 

@@ -178,7 +178,7 @@ namespace dSPACE.CANMMGUI.DSElements
         public string m_sECU, m_sRecECU, m_sDBCID, m_sDBCName, m_sActivated, m_sConfigured, m_sCRCCase,
             m_sDynamicMessage, m_sIsCaptureMsg, m_sIsFreeRawMsg, m_sIsReadOnly;
         [XmlIgnore] public DSMessage m_DBMessage;
-        public DSRTIJ1939Settings m_J1939Settings;
+        public DSRTIJ1939Settings m_J1939Settings = new DSRTIJ1939Settings();
         public DSRTIMessageTXSettings m_TXSettings;
         public DSRTIMessageRXSettings m_RXSettings;
         public DSRTIVariationSettings m_Vars;

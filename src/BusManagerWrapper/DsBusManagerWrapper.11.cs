@@ -105,8 +105,8 @@ namespace BusManagerWrapper
         }
         private enum LayoutType
         {
-            RXLayout,
-            TXLayout,
+            RXLayout = 1,
+            TXLayout = 2,
         }
         private enum GatewayType
         {

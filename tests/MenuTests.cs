@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace BusManagerWrapper.Tests
+{
+    public class MenuTests
+    {
+        static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                yield return n;
+                foreach (TreeNode c in All(n.Nodes)) yield return c;
+            }
+        }
+
+        static TreeNode Node(Host host, params string[] path)
+        {
+            TreeNodeCollection nodes = host.Tree.Nodes;
+            TreeNode node = null;
+            foreach (string p in path)
+            {
+                node = nodes.Cast<TreeNode>().First(n => n.Text == p);
+                nodes = node.Nodes;
+            }
+            return node;
+        }
+
+        static TreeNode Root(Host host) { return host.Tree.Nodes[0]; }
+        static TreeNode Ctrl(Host host, string name) { return Root(host).Nodes.Cast<TreeNode>().First(n => n.Text == name); }
+        static TreeNode Msg(Host host, string ctrl, string msg) { return All(Ctrl(host, ctrl).Nodes).First(n => n.Level == 3 && n.Text == msg); }
+
+        static void Click(Host host, TreeNode node, string handler)
+        {
+            host.Tree.SelectedNode = node;
+            Host.Call(host.Wrapper, handler, null, EventArgs.Empty);
+        }
+
+        static InstAutoAssembly.Layouts Layouts(Host host)
+        {
+            var app = (SwampAssembly._Application)Host.Get(host.Wrapper, "m_Application");
+            var comp = (InstAutoAssembly.InstrumentationComponent)app.get_GetComponent("Instrumentation.Component");
+            return ((InstAutoAssembly.Instrumentation)comp.GetComponentInterfaceByString("{E9014B14-91C0-11D3-9BB5-00104B6A208F}")).Layouts;
+        }
+
+        static string[] LayoutNames(Host host) { return Layouts(host).Cast<InstAutoAssembly.Layout>().Select(l => l.Name).ToArray(); }
+
+        static void LayoutNamesDialog(string tx, string rx)
+        {
+            Host.OnDialog<DsLayoutNameConfigurationDlg>(d =>
+            {
+                ((TextBox)Host.Get(d, "txtTXLayoutName")).Text = tx;
+                ((TextBox)Host.Get(d, "txtRXLayoutName")).Text = rx;
+                Host.Call(d, "btnOk_Click", d, EventArgs.Empty);
+                if (d.DialogResult != DialogResult.OK) d.DialogResult = DialogResult.Cancel;
+            });
+        }
+
+        [Fact]
+        public void LayoutNameTemplatesNameTheViewsOpenedAfterwards()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                LayoutNamesDialog("tx%can%msgid", "rx%controller%msgname");
+                Click(host, Root(host), "tsConfigureLayoutNames_Click");
+                Assert.Empty(Host.MessageBoxes);
+
+                Click(host, Msg(host, "CAN1", "EngineData"), "MSGOpenRXView_Click");
+                Click(host, Msg(host, "CAN1", "BodyStatus"), "MSGOpenTXView_Click");
+                Assert.Contains("rx_can1_enginedata", LayoutNames(host));
+                Assert.Contains("tx_can1_0x200", LayoutNames(host));
+
+                // Reopened, the dialog shows each template in its own box.
+                string shownTx = null, shownRx = null;
+                Host.OnDialog<DsLayoutNameConfigurationDlg>(d =>
+                {
+                    shownTx = d.TXLayoutName; shownRx = d.RXLayoutName;
+                    d.DialogResult = DialogResult.Cancel;
+                });
+                Click(host, Root(host), "tsConfigureLayoutNames_Click");
+                Assert.Equal("tx%can%msgid", shownTx);
+                Assert.Equal("rx%controller%msgname", shownRx);
+            }
+        }
+
+        [Fact]
+        public void LayoutNameTemplateWithSpaceOrWithoutMessageMacroIsRefused()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                LayoutNamesDialog("tx %msgname", "rx%msgname");
+                Click(host, Root(host), "tsConfigureLayoutNames_Click");
+                LayoutNamesDialog("tx%can", "rx%msgname");
+                Click(host, Root(host), "tsConfigureLayoutNames_Click");
+                Assert.Equal(new[] { GUIResource.STR_CONFIGURE_LAYOUTNAME_InvalidCharacters, GUIResource.STR_CONFIGURE_LAYOUTNAME_ContainsMacro }, Host.MessageBoxes);
+                string rx, tx;
+                var dm = DsBusManagerWrapper.m_DocumentManager;
+                dm.GetLayoutNameConfig(out rx, out tx);
+                Assert.Equal(new string[] { null, null }, new[] { rx, tx });
+            }
+        }
+    }
+}
