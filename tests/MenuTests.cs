@@ -105,5 +105,46 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal(new string[] { null, null }, new[] { rx, tx });
             }
         }
+            [Fact]
+        public void DecodingFramesGivesIntelAndMotorolaSignalValues()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                uint can1 = host.Wrapper.GetCANUniqueIDOnControllerName("CAN1");
+                List<BusManagerWrapper.CanCoding.SignalInfo> signals;
+                // EngineData, Intel: EngineSpeed = 0x2710 * 0.25, EngineTemp = 100 - 40.
+                Assert.True(BusManagerWrapper.CanCoding.CanCodingWrapper.GetSignalsInfo(
+                    new MessageStruct { m_ui32CANUnqiueID = can1, m_ui32MsgID = 256, m_ui32MsgData1 = 0x00642710 }, out signals));
+                Assert.Equal(new[] { "EngineSpeed=2500", "EngineTemp=60" }, signals.Select(x => x.SignalName + "=" + x.SignalValue));
+                // BodyStatus, Motorola: DoorOpen at bit 0; Speed from bit 8 (most significant) down: 0x1234 * 0.01.
+                Assert.True(BusManagerWrapper.CanCoding.CanCodingWrapper.GetSignalsInfo(
+                    new MessageStruct { m_ui32CANUnqiueID = can1, m_ui32MsgID = 512, m_ui32MsgData1 = 0x68240001 }, out signals));
+                Assert.Equal(new[] { "DoorOpen=1", "Speed=46.6" }, signals.Select(x => x.SignalName + "=" + x.SignalValue));
+                Assert.False(BusManagerWrapper.CanCoding.CanCodingWrapper.GetSignalsInfo(
+                    new MessageStruct { m_ui32CANUnqiueID = can1, m_ui32MsgID = 999 }, out signals));
+            }
+        }
+
+        [Fact]
+        public void PropertiesKeepAuthorAndDescription()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                Host.OnDialog<DsPropPageCAN>(d =>
+                {
+                    ((TextBox)Host.Get(d, "txtAuthor")).Text = "Ann";
+                    ((TextBox)Host.Get(d, "txtDescription")).Text = "Bench car";
+                    Host.Call(d, "btnOK_Click", d, EventArgs.Empty);
+                });
+                Click(host, Root(host), "OnProperties_Click");
+                string author, description, file, path;
+                DsBusManagerWrapper.m_DocumentManager.GetDocumentInfo(out author, out description, out file, out path);
+                Assert.Equal("Ann", author);
+                Assert.Equal("Bench car", description);
+                Assert.True(host.Wrapper.GetModified());
+            }
+        }
     }
 }
