@@ -65,6 +65,73 @@ namespace BusManagerWrapper.Tests
             }
         }
 
+        /// <summary>The user selects the node, opens its context menu and clicks the item with this text.</summary>
+        internal static void ClickMenu(Host host, TreeNode node, string text)
+        {
+            host.Tree.SelectedNode = node;
+            ContextMenuStrip menu = node.ContextMenuStrip;
+            Host.Call(menu, "OnOpening", new System.ComponentModel.CancelEventArgs());
+            menu.Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick();
+        }
+
+        internal static TreeNode Controller(Host host)
+        {
+            return Flatten(host.Tree.Nodes).First(n => n.ContextMenuStrip == (ContextMenuStrip)Host.Get(host.Wrapper, "m_mnuController"));
+        }
+
+        internal static System.Collections.Generic.IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                yield return n;
+                foreach (TreeNode c in Flatten(n.Nodes)) yield return c;
+            }
+        }
+
+        [Fact]
+        public void UnfilteredReplayFromTheControllerMenu()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode controller = Controller(host);
+                string csv = WriteCsv(host.File_("trace.csv"));
+                Host.OnDialog<DsCANReplayDlg>(d =>
+                {
+                    TextBox file = (TextBox)Host.Get(d, "txtLogFile"), passes = (TextBox)Host.Get(d, "custPasses"), interval = (TextBox)Host.Get(d, "custInterval");
+                    Action ok = () => Host.Call(d, "btnOk_Click", d, EventArgs.Empty);
+                    ok();                                         // no file
+                    file.Text = host.File_("none.csv"); ok();     // missing file
+                    file.Text = csv;
+                    passes.Text = "2147483648"; ok();             // passes out of range
+                    ((RadioButton)Host.Get(d, "rdbtnInterval")).Checked = true;
+                    interval.Text = "0"; ok();                    // interval zero
+                    ((RadioButton)Host.Get(d, "rdbtnPasses")).Checked = true;
+                    passes.Text = "2";
+                    ((CheckBox)Host.Get(d, "chkboxActivate")).Checked = true;
+                    ok();
+                });
+                ClickMenu(host, controller, GUIResource.STR_OpenUnfilteredCANReplay);
+                Assert.Equal(new[] {
+                    GUIResource.STR_CANReplay_LogFilePath_Blank,
+                    host.File_("none.csv") + Environment.NewLine + GUIResource.STR_CANReplay_LogFileNotExist + Environment.NewLine + GUIResource.STR_CANReplay_VerifyFileName,
+                    GUIResource.STR_CANReplay_PassesValueLimit,
+                    GUIResource.STR_CANReplay_ZeroOrLessValue }, Host.MessageBoxes.Select(m => m.TrimEnd()));
+
+                // The running application has made the controller's database active (its variation read).
+                var docs = DsBusManagerWrapper.m_DocumentManager;
+                var block = docs.GetControllerCANMMMainBlock(controller.Text)[0];
+                docs.SetActiveDatabase(controller.Text, block.m_DBLink.m_sDBCName, block.m_sName, false);
+
+                Assert.True(host.Wrapper.PreStartCanReplay());
+                Assert.True(host.Wrapper.StartCanReplay());
+                uint[] lad, data1;
+                Assert.Equal(new uint[] { 291, 1110 }, Fetch(host.Bus, out lad, out data1));
+                Assert.Equal(host.Wrapper.GetCANUniqueIDOnControllerName(controller.Text), lad[0] >> 17);
+                Assert.True(host.Wrapper.StopCanReplay());
+            }
+        }
+
         [Fact]
         public void ParserRejectsUnknownExtensionAndMissingFile()
         {
