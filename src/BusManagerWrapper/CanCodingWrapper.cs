@@ -22,8 +22,8 @@ namespace BusManagerWrapper.CanCoding
     public static class CanCodingWrapper
     {
         /// <summary>
-        /// Decodes the frame's data bytes into the values of the signals its message defines;
-        /// false when the document has no such message.
+        /// Decodes the frame's data bytes (its data words, or its raw hex text when it has one) into
+        /// the values of the signals its message defines; false when the document has no such message.
         /// </summary>
         public static bool GetSignalsInfo(MessageStruct a_Msg, out List<SignalInfo> a_SignalInfoList)
         {
@@ -36,6 +36,9 @@ namespace BusManagerWrapper.CanCoding
             byte[] arrData = new byte[8];
             BitConverter.GetBytes(a_Msg.m_ui32MsgData1).CopyTo(arrData, 0);
             BitConverter.GetBytes(a_Msg.m_ui32MsgData2).CopyTo(arrData, 4);
+            // A row being expanded passes its shown data as hex text ("0132") instead of the words.
+            for (int i = 0; i < 8 && 2 * i + 2 <= a_Msg.m_RawData.Length; i++)
+                arrData[i] = Convert.ToByte(a_Msg.m_RawData.Substring(2 * i, 2), 16);
             a_SignalInfoList = new List<SignalInfo>();
             foreach (DSRTISignal oSignal in oMessage.m_Signals.SignalList)
             {

@@ -413,7 +413,7 @@ namespace BusManagerWrapper
             if (bReturnValue && l_iNoOfMsgs != 0)
             {
                 MessageStruct[] l_ArrMessageStruct = new MessageStruct[l_iNoOfMsgs];
-                ParseDAQData(l_iNoOfMsgs, l_objTimestamps, l_objMsgID, l_objMsgLengthAndDir, l_objMsgData1, l_objMsgData2, ref l_ArrMessageStruct);
+                ParseDAQData(l_iNoOfMsgs, l_objMsgID, l_objTimestamps, l_objMsgLengthAndDir, l_objMsgData1, l_objMsgData2, ref l_ArrMessageStruct);
 
                 //Write messageID, direction, time and message data bytes into file
                 if (1 == DsBusManagerWrapperDefines.LOGDATA)

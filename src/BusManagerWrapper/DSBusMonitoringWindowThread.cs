@@ -675,7 +675,7 @@ namespace BusManagerWrapper
         {
             // The global window resolves the controller by name. A non-global window uses the
             // first CAN unique ID in its own dictionary, or 0 if the dictionary is empty.
-            if (IsGlobalFilter || String.IsNullOrEmpty(Controller))
+            if (IsGlobalFilter || !String.IsNullOrEmpty(Controller))
             {
                 return DsUtils.GetCANUniqueID(Controller); 
             }
