@@ -259,7 +259,9 @@ namespace dSPACE.CANMMGUI.DSElements
 
     public class DSRTISignalGenericSettingsContainer
     {
-        [XmlElement("Var")] public DSRTISignalGenericVariableTemplate[] GlobalVariableList;
+        DSRTISignalGenericVariableTemplate[] m_arrVars;
+        // An empty container (<m_SignalVarContainer />) reads as an empty list, not null.
+        [XmlElement("Var")] public DSRTISignalGenericVariableTemplate[] GlobalVariableList { get { return m_arrVars ?? new DSRTISignalGenericVariableTemplate[0]; } set { m_arrVars = value; } }
         public DSRTISignalGenericVariableTemplate this[string name] { get { return Arr.Find(GlobalVariableList, v => v.m_svariableName == name); } }
         public DSRTISignalGenericVariableNumericTemplate this[string name, string type]
         {

@@ -146,5 +146,80 @@ namespace BusManagerWrapper.Tests
                 Assert.True(host.Wrapper.GetModified());
             }
         }
+
+        static string[] MsgTexts(Host host, string ctrl)
+        {
+            return All(Ctrl(host, ctrl).Nodes).Where(n => n.Level == 3).Select(n => n.Text).ToArray();
+        }
+
+        [Fact]
+        public void ViewFilterShowsOnlyTxMessagesThenAllAgain()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                string[] all = MsgTexts(host, "CAN1");
+                Assert.Equal(new[] { "EngineData", "BodyStatus" }, all);
+                Click(host, Ctrl(host, "CAN1"), "toolStripVFShowOnlyTXMessages_Click");
+                Assert.Equal(new[] { "BodyStatus" }, MsgTexts(host, "CAN1"));
+                Assert.Equal(new[] { "EngineData" }, MsgTexts(host, "CAN2"));
+                Click(host, Ctrl(host, "CAN1"), "toolStripVFShowAllMessages_Click");
+                Assert.Equal(all, MsgTexts(host, "CAN1"));
+            }
+        }
+
+        /// <summary>The user Ctrl-clicks the further nodes after selecting the first.</summary>
+        static void SelectMany(Host host, params TreeNode[] nodes)
+        {
+            host.Tree.SelectedNode = nodes[0];
+            var selected = (List<TreeNode>)host.Tree.GetType().GetProperty("SelectedNodes").GetValue(host.Tree);
+            selected.Clear();
+            selected.AddRange(nodes);
+        }
+
+        [Fact]
+        public void ViewsOfSeveralMessagesOpenAndCloseByDirection()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode engine1 = Msg(host, "CAN1", "EngineData"), body1 = Msg(host, "CAN1", "BodyStatus"), engine2 = Msg(host, "CAN2", "EngineData");
+                // RX: only the received message of the two gets a view.
+                SelectMany(host, engine1, body1);
+                Host.Call(host.Wrapper, "MSGOpenAllRXView_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "can1__enginedata_rx" }, LayoutNames(host));
+                // TX: both sent messages, on two controllers.
+                SelectMany(host, body1, engine2);
+                Host.Call(host.Wrapper, "MSGOpenAllTXView_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "can1__enginedata_rx", "can1__bodystatus_tx", "can2__enginedata_tx" }, LayoutNames(host));
+                Host.Call(host.Wrapper, "MSGCloseAllTXView_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "can1__enginedata_rx" }, LayoutNames(host));
+                SelectMany(host, engine1, body1);
+                Host.Call(host.Wrapper, "MSGCloseAllRXView_Click", null, EventArgs.Empty);
+                Assert.Empty(LayoutNames(host));
+                Assert.Empty(host.Errors.Entries.Where(e => e.Kind == "error"));
+            }
+        }
+
+        [Fact]
+        public void SingleMessageViewClosesAndStatusWindowOpensOnce()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                Click(host, Msg(host, "CAN1", "BodyStatus"), "MSGOpenTXView_Click");
+                Click(host, Msg(host, "CAN1", "EngineData"), "MSGOpenRXView_Click");
+                Assert.Equal(2, LayoutNames(host).Length);
+                Click(host, Msg(host, "CAN1", "BodyStatus"), "MSGCloseTXView_Click");
+                Click(host, Msg(host, "CAN1", "EngineData"), "MSGCloseRXView_Click");
+                Assert.Empty(LayoutNames(host));
+
+                TreeNode block = Msg(host, "CAN1", "EngineData").Parent;
+                Click(host, block, "CTRLTXStatusWindow_Click");
+                Click(host, block, "CTRLTXStatusWindow_Click");
+                Assert.Equal(new[] { "_all_msg_can1" }, LayoutNames(host));
+                Assert.Empty(host.Errors.Entries.Where(e => e.Kind == "error"));
+            }
+        }
     }
 }
