@@ -30,7 +30,15 @@ namespace DSParAccessAssembly
             this.fileName = fileName;
         }
 
-        public void WriteParameter2(string variable, object value, int mode) { values[variable] = value; }
+        public void WriteParameter2(string variable, object value, int mode)
+        {
+            // A variable keeps its type: a value of another type (such as text) is converted to
+            // the type of the value the variable holds.
+            object old;
+            if (values.TryGetValue(variable, out old) && old != null && value != null && old.GetType() != value.GetType())
+                value = Convert.ChangeType(value, old.GetType(), System.Globalization.CultureInfo.InvariantCulture);
+            values[variable] = value;
+        }
 
         public void ReadParameter2(string variable, out object value, int mode)
         {

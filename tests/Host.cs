@@ -137,5 +137,16 @@ namespace BusManagerWrapper.Tests
             };
             timer.Start();
         }
+
+        /// <summary>The parameter access of the host's variable browser (the application's variables).</summary>
+        public DSParAccessAssembly.DSParAccess ParAccess
+        {
+            get
+            {
+                var app = (SwampAssembly._Application)Get(Wrapper, "m_Application");
+                var browser = ((ComponentAssembly.HierarchyBrowserComponent)app.get_GetComponent("HierarchyBrowser.Component")).VariableBrowser;
+                return (DSParAccessAssembly.DSParAccess)browser.GetInterfaceByString("{86DB47F6-E6D9-4B49-8800-C9700D06DA1C}");
+            }
+        }
     }
 }

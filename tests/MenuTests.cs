@@ -221,5 +221,54 @@ namespace BusManagerWrapper.Tests
                 Assert.Empty(host.Errors.Entries.Where(e => e.Kind == "error"));
             }
         }
+
+        [Fact]
+        public void MessagePropertiesShowIdConfigurationDatabaseAndKeepReadOnly()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                string[] shown = null;
+                Host.OnDialog<DsMessageProperties>(d =>
+                {
+                    shown = new[] { d.Text, ((Label)Host.Get(d, "lblIDValue")).Text, ((Label)Host.Get(d, "lblConfigVal")).Text,
+                        ((Label)Host.Get(d, "lblDatabaseVal")).Text, ((CheckBox)Host.Get(d, "checkReadOnly")).Checked.ToString() };
+                    Host.Call(d, "btnOK_Click", d, EventArgs.Empty);
+                });
+                Click(host, Msg(host, "CAN1", "BodyStatus"), "OnProperties_Click");
+                Assert.Equal(new[] { "BodyStatus Properties", "200", "Static", "Sample", "True" }, shown);
+                dSPACE.CANMMGUI.DSElements.DSRTIMessage msg = null;
+                Assert.True(DsBusManagerWrapper.m_DocumentManager.GetRTIMessageByName("CAN1", "Sample", "can1", "BodyStatus", ref msg));
+                Assert.Equal("True", msg.m_sIsReadOnly);
+            }
+        }
+
+        [Fact]
+        public void ActivatingADatabaseWritesSwitchAndVariationThatTheTimerReadsBack()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode db = Ctrl(host, "CAN1").Nodes[0];
+                // The application runs with another variation than the database's (0).
+                host.ParAccess.WriteParameter2("\"CAN1\"/\"_Variation\"", (byte)1, 1);
+                host.Wrapper.SetCurrentAppBoardStatus(1, new[] { host.File_("Sample.sdf") }, new[] { "Board1" }, new[] { 1 });
+                host.Wrapper.SetApplicationRunning(true);
+                int inactive = db.ImageIndex;
+                Click(host, db, "RTDBActivate_Click");
+                object sw, variation;
+                host.ParAccess.ReadParameter2("\"CAN1\"/\"_VariationSwitch\"", out sw, 1);
+                host.ParAccess.ReadParameter2("\"CAN1\"/\"_Variation\"", out variation, 1);
+                Assert.Equal(new object[] { "1", (byte)0 }, new[] { sw, variation });
+                DateTime end = DateTime.Now.AddSeconds(6);
+                while (db.ImageIndex == inactive && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.Equal(2, db.ImageIndex);
+                host.Wrapper.SetApplicationRunning(false);
+            }
+        }
     }
 }
