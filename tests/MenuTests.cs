@@ -270,5 +270,79 @@ namespace BusManagerWrapper.Tests
                 host.Wrapper.SetApplicationRunning(false);
             }
         }
+
+        [Fact]
+        public void MonitoringSettingsAreStoredInTheRegistryShownAgainAndOutOfRangeRefused()
+        {
+            string path = GUIResource.STR_GLOBALCAN_RegistrySubKeyPath;
+            // Whatever the user had stored is put back at the end.
+            var saved = new Dictionary<string, object>();
+            // (Values are removed rather than the key: Mono keeps a deleted key marked as such.)
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
+                foreach (string n in key.GetValueNames()) { saved[n] = key.GetValue(n); key.DeleteValue(n); }
+            try
+            {
+                using (Host host = new Host())
+                {
+                    Assert.True(host.New());
+                    Host.OnDialog<DsGlobalCanMonitoringDlg>(d =>
+                    {
+                        ((RadioButton)Host.Get(d, "rdbtnTimeBuffer")).Checked = true;
+                        ((NumericUpDown)Host.Get(d, "spinValue")).Value = 5000;
+                        ((CheckBox)Host.Get(d, "chkboxSynchronizeToGlobalTime")).Checked = true;
+                        ((CheckBox)Host.Get(d, "chkboxStartCANReplay")).Checked = true;
+                        Host.Call(d, "btnOk_Click", d, EventArgs.Empty);
+                    });
+                    Click(host, Root(host), "toolStripConfigureBMSettings_Click");
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
+                    {
+                        Assert.Equal("5000", Convert.ToString(key.GetValue(GUIResource.STR_GLOBALCAN_TimeBuffer)));
+                        Assert.Null(key.GetValue(GUIResource.STR_GLOBALCAN_RecordSizeBuffer));
+                        Assert.Equal("True", Convert.ToString(key.GetValue(GUIResource.STR_GLOBALCAN_SynchToGlobalTime)));
+                        Assert.Equal("True", Convert.ToString(key.GetValue(GUIResource.STR_GLOBALCAN_StartCANReplay)));
+                    }
+                    Assert.Equal(new object[] { 5000, true, true }, new object[] { host.Bus.BufferSize, host.Bus.SynchronizeToGlobalTime, host.Bus.StartCANReplay });
+
+                    // Reopened, the dialog shows what was stored; a buffer beyond the maximum and
+                    // then a record buffer below the minimum are refused with the label's message.
+                    object[] shown = null;
+                    string[] labels = new string[2];
+                    bool stayedOpen = false;
+                    Host.OnDialog<DsGlobalCanMonitoringDlg>(d =>
+                    {
+                        NumericUpDown spin = (NumericUpDown)Host.Get(d, "spinValue");
+                        Label label = (Label)Host.Get(d, "lblBufferErrMessage");
+                        shown = new object[] { ((RadioButton)Host.Get(d, "rdbtnTimeBuffer")).Checked, spin.Value,
+                            ((CheckBox)Host.Get(d, "chkboxSynchronizeToGlobalTime")).Checked, ((CheckBox)Host.Get(d, "chkboxStartCANReplay")).Checked };
+                        spin.Value = 3000000000;
+                        Host.Call(d, "btnOk_Click", d, EventArgs.Empty);
+                        labels[0] = label.Text;
+                        ((RadioButton)Host.Get(d, "rdbtnRecordSizeBuffer")).Checked = true;
+                        spin.Value = 10;
+                        Host.Call(d, "btnOk_Click", d, EventArgs.Empty);
+                        labels[1] = label.Text;
+                        stayedOpen = d.Visible && d.DialogResult != DialogResult.OK;
+                        d.DialogResult = DialogResult.Cancel;
+                    });
+                    Click(host, Root(host), "toolStripConfigureBMSettings_Click");
+                    Assert.Equal(new object[] { true, 5000m, true, true }, shown);
+                    Assert.Equal(new[] { "Enter the value less than 2147483647", GUIResource.STR_ERRMSG_RECORDSIZE_BUFFER + " 200" }, labels);
+                    Assert.True(stayedOpen);
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
+                    {
+                        Assert.Equal("5000", Convert.ToString(key.GetValue(GUIResource.STR_GLOBALCAN_TimeBuffer)));
+                        Assert.Null(key.GetValue(GUIResource.STR_GLOBALCAN_RecordSizeBuffer));
+                    }
+                }
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
+                {
+                    foreach (string n in key.GetValueNames()) key.DeleteValue(n);
+                    foreach (var kv in saved) key.SetValue(kv.Key, kv.Value);
+                }
+            }
+        }
     }
 }

@@ -473,7 +473,8 @@ namespace BusManagerWrapper
 				// save does not throw.
 				GlobalCANMonitoringOptions_RegistryKey.DeleteValue(GUIResource.STR_GLOBALCAN_RecordSizeBuffer, false);
 				GlobalCANMonitoringOptions_RegistryKey.DeleteValue(GUIResource.STR_GLOBALCAN_TimeBuffer, false);
-				GlobalCANMonitoringOptions_RegistryKey.Close();
+				// Not closed here: under Mono, closing this second handle of the key makes the one
+				// SetBufferValues still writes through unusable ("marked for deletion").
 			}
 		}
 		
