@@ -77,5 +77,101 @@ namespace BusManagerWrapper.Tests
                 Assert.False(((DSBusMonitoringWindowThread)thread).IsBusMonitoringWindowOpen());
             }
         }
+
+        /// <summary>The host starts monitoring.</summary>
+        internal static void Start(Host host)
+        {
+            Assert.True(host.Wrapper.OnPreStartCANMonitoring());
+            Assert.True(host.Wrapper.OnStartCANMonitoring());
+            Assert.True(host.Wrapper.OnPostStartCANMonitoring());
+        }
+
+        /// <summary>The user creates a filter on the controller with one identifier range (hex) through the menu; more fills the log settings.</summary>
+        internal static TreeNode CreateRangeFilter(Host host, TreeNode controller, string name, string from, string to, Action<DsFilterSettingsDlg> more = null)
+        {
+            Host.OnDialog<DsFilterSettingsDlg>(d =>
+            {
+                ((TextBox)Host.Get(d, "txtFilterName")).Text = name;
+                ((CheckBox)Host.Get(d, "chkFilterActive")).Checked = true;
+                DataGridView grid = (DataGridView)Host.Get(d, "gridFilterItems");
+                grid.Rows.Add("Range1", from, to);
+                ((CheckBox)Host.Get(d, "chkLogActive")).Checked = false;   // a new filter starts with logging on
+                if (more != null) more(d);
+                Host.Call(d, "btnOK_Click", d, EventArgs.Empty);
+                if (d.DialogResult != DialogResult.OK) d.DialogResult = DialogResult.Cancel;
+            });
+            ReplayTests.ClickMenu(host, controller, GUIResource.STR_FS_CreateCANMonitorFilter);
+            return controller.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+        }
+
+        [Fact]
+        public void FilteredWindowShowsOnlyTheRangeAndGlobalWindowEveryController()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode can1 = ReplayTests.Controller(host);
+                TreeNode root = host.Tree.Nodes[0];
+                TreeNode can2 = root.Nodes.Cast<TreeNode>().First(n => n.Text == "CAN2");
+                TreeNode filter = CreateRangeFilter(host, can1, "Body", "0x1F0", "2FF");
+                Assert.Empty(Host.MessageBoxes);
+                ReplayTests.ClickMenu(host, filter, GUIResource.STR_BMW_OpenFilteredCANMonitor);
+                ReplayTests.ClickMenu(host, root, GUIResource.STR_Global_Unfiltered_Monitoring);
+                Assert.Equal(2, host.Views.OpenViews.Count);
+
+                Start(host);
+                host.Bus.ReplayMessages(can1.Text, "", "", null, Frames, Frames.Length, true);
+                host.Bus.ReplayMessages(can2.Text, "", "", null, new[] { "0.400,768,1,0X05L" }, 1, true);
+                STreeListView filtered = Window(host, can1.Text, Convert.ToUInt32(filter.Name));
+                STreeListView global = Window(host, root.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
+                Fetch(host, global, 3);
+                Fetch(host, filtered, 1);
+
+                Assert.Equal(new[] { "0x200" }, filtered.Items.Select(i => i.Text));
+                // The global window names each row's controller in its last column.
+                Assert.Equal(new[] { "0x200 CAN1", "0x300 CAN2", "0x3E8 CAN1" }, global.Items.Select(i => i.Text + " " + Cells(i).Last()));
+            }
+        }
+
+        [Fact]
+        public void ViewAndSortModesRearrangeTheRowsAndTheWindowFollowsTheHostsSize()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode controller = ReplayTests.Controller(host);
+                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                Form viewForm = Application.OpenForms.Cast<Form>().Last();
+                host.Views.ViewResized += (h, width, height) => host.Wrapper.OnReSizeBusMonitorWindow(h, height, width);   // as the host does
+                Start(host);
+                host.Bus.ReplayMessages(controller.Text, "", "", null, new[] { "0.100,512,2,0X0132L", "0.300,1000,1,0X07L", "0.500,512,2,0X0232L" }, 3, true);
+                STreeListView view = Window(host, controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
+                Fetch(host, view, 2);
+                object thread = ((DSBusMonitoringSettingsHandler)Host.Get(DsBusManagerWrapper.m_BusMonitorHelper, "m_BusMonitoringSettingsHandler"))
+                    .m_dicCIDVsdictFIDVsBusMonitorThread[controller.Text][DsBusManagerWrapperDefines.UnFilteredBMWFilterID];
+                Func<string, string[]> choose = item =>
+                {
+                    ((ToolStripMenuItem)Host.Get(thread, item)).PerformClick();
+                    return view.Items.Select(i => i.Text).ToArray();
+                };
+
+                // Static (the default): one row per identifier with its latest data.
+                Assert.Equal(new[] { "0x200", "0x3E8" }, view.Items.Select(i => i.Text));
+                Assert.StartsWith("02 32", Cells(view.Items[0])[6]);
+                // Floating normal: every frame a row.
+                Assert.Equal(new[] { "0x200", "0x200", "0x3E8" }, choose("toolStripMenuNormal").OrderBy(x => x));
+                // By identifier: a row per identifier holding its frames.
+                Assert.Equal(new[] { "0x200", "0x3E8" }, choose("toolStripMenuByMessageID").OrderBy(x => x));
+                Assert.Equal(new[] { 2, 1 }, view.Items.OrderBy(i => i.Text).Select(i => i.SubItems.Count));
+                // By time: a row per time stamp, each holding its frame.
+                Assert.Equal(3, choose("toolStripMenuByTime").Distinct().Count());
+                Assert.All(view.Items, i => Assert.Single(i.SubItems));
+                Assert.Equal(new[] { "0x200", "0x3E8" }, choose("toolStripMenuStaticMode"));
+
+                viewForm.ClientSize = new System.Drawing.Size(500, 300);
+                Application.DoEvents();
+                Assert.Equal(new System.Drawing.Size(500, 300), view.Size);
+            }
+        }
     }
 }

@@ -1283,7 +1283,7 @@ namespace BusManagerWrapper
         /// </summary>
         public bool ReSizeBusMonitorWindow(int a_i32Height, int a_i32Width)
         {
-            this.BMWTreeListView.Size = new System.Drawing.Size(a_i32Height, a_i32Width);
+            this.BMWTreeListView.Size = new System.Drawing.Size(a_i32Width, a_i32Height);
 
             return true;
         }
