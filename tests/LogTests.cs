@@ -125,5 +125,27 @@ namespace BusManagerWrapper.Tests
                 Assert.Empty(Host.MessageBoxes);
             }
         }
+
+        [Fact]
+        public void LoadingAnEmptyFileOrAnotherControllersFramesIsRefused()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode controller = ReplayTests.Controller(host);
+                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                object thread = Thread(controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
+                uint other = host.Wrapper.GetCANUniqueIDOnControllerName("CAN2");
+                File.WriteAllText(host.File_("empty.csv"), "");
+                File.WriteAllLines(host.File_("can2.csv"), new[] { Header, "512,1,2," + other + ",12801,0,0.1,0,0,0,0,0;" });
+                foreach (string name in new[] { "empty.csv", "can2.csv" })
+                {
+                    Host.OnFileDialog(host.File_(name));
+                    ((ToolStripMenuItem)Host.Get(thread, "toolStripMenuLoad")).PerformClick();
+                }
+                Assert.Equal(new[] { GUIResource.STR_MSG_BMW_LOG_INVALID_FILE, GUIResource.STR_MSG_BMW_LOG_INVALID_MESSAGES }, Host.MessageBoxes);
+                Assert.Empty(MonitoringTests.Window(host, controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID).Items);
+            }
+        }
     }
 }
