@@ -145,9 +145,11 @@ namespace BusManagerWrapper.Tests
                 // Through a replay: the missing file is reported, and an empty list still goes to the bus.
                 var bus = new CANMMMonitorDAQ_4dNET.LoopbackCanBus();
                 ReplayManager.instance.StartReplay(new CANReplayInfo { ControllerId = "8", FilterId = "0", FileName = host.File_("none.csv"), CANReplay = bus });
-                for (int i = 0; i < 100 && !host.Errors.Entries.Any(x => x.Id == DSErrorConstants.IDS_REPLAY_FILENOTFOUND_ERROR); i++)
+                // The replay's thread adds to the list while it is read: read a copy taken under its lock.
+                Func<ErrorModuleSupporter.ConsoleErrorModuleSupporter.Entry[]> entries = () => { lock (host.Errors.Entries) return host.Errors.Entries.ToArray(); };
+                for (int i = 0; i < 100 && !entries().Any(x => x.Id == DSErrorConstants.IDS_REPLAY_FILENOTFOUND_ERROR); i++)
                 { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-                Assert.Contains(host.Errors.Entries, x => x.Kind == "error" && x.Id == DSErrorConstants.IDS_REPLAY_FILENOTFOUND_ERROR);
+                Assert.Contains(entries(), x => x.Kind == "error" && x.Id == DSErrorConstants.IDS_REPLAY_FILENOTFOUND_ERROR);
             }
         }
     }
