@@ -33,10 +33,14 @@ namespace DSParAccessAssembly
         public void WriteParameter2(string variable, object value, int mode)
         {
             // A variable keeps its type: a value of another type (such as text) is converted to
-            // the type of the value the variable holds.
+            // the type of the value the variable holds. A new variable written as text of an
+            // 8-bit number (the switch and variation variables) holds a byte.
             object old;
+            byte b;
             if (values.TryGetValue(variable, out old) && old != null && value != null && old.GetType() != value.GetType())
                 value = Convert.ChangeType(value, old.GetType(), System.Globalization.CultureInfo.InvariantCulture);
+            else if (old == null && value is string && byte.TryParse((string)value, out b))
+                value = b;
             values[variable] = value;
         }
 

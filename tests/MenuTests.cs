@@ -259,7 +259,7 @@ namespace BusManagerWrapper.Tests
                 object sw, variation;
                 host.ParAccess.ReadParameter2("\"CAN1\"/\"_VariationSwitch\"", out sw, 1);
                 host.ParAccess.ReadParameter2("\"CAN1\"/\"_Variation\"", out variation, 1);
-                Assert.Equal(new object[] { "1", (byte)0 }, new[] { sw, variation });
+                Assert.Equal(new object[] { (byte)1, (byte)0 }, new[] { sw, variation });
                 DateTime end = DateTime.Now.AddSeconds(6);
                 while (db.ImageIndex == inactive && DateTime.Now < end)
                 {
