@@ -288,5 +288,79 @@ namespace BusManagerWrapper.Tests
                 Assert.Empty(host.Dynamic.Messages);
             }
         }
+
+        static ComponentAssembly.VariableBrowser Browser(Host host)
+        {
+            var app = (SwampAssembly._Application)Host.Get(host.Wrapper, "m_Application");
+            return ((ComponentAssembly.HierarchyBrowserComponent)app.get_GetComponent("HierarchyBrowser.Component")).VariableBrowser;
+        }
+
+        [Fact]
+        public void SdfReload2TakesTheHostsApplicationStateAndAlignmentRereadsTheRtiDocument()
+        {
+            // The host reports the application stopped, then running, on Board1 (each in a fresh session).
+            foreach (int running in new[] { 0, 1 })
+                using (Host host = new Host())
+                {
+                    Assert.True(host.New());
+                    Host.OnFileDialog(host.File_("Saved.xml"));
+                    Assert.True(host.Doc.OnSaveDocumentAs());
+                    string sdf = host.File_("Sample.sdf"), cancfg = host.File_("Sample_RTICANMM.cancfg");
+                    string text = File.ReadAllText(cancfg);
+                    host.ParAccess.WriteParameter2("\"CAN1\"/\"_Variation\"", (byte)0, 1);
+
+                    // The RTI build gave the document a new GUID. In mode 1 a stopped application
+                    // means animation mode, which the user is told; a running one starts the timer,
+                    // which marks CAN1's database active.
+                    File.WriteAllText(cancfg, text.Replace("6f1c2a4e-3b7d-4c8e-9a21-5d0e7f3b9c11", "7a2d3b5f-0000-4c8e-9a21-5d0e7f3b9c12"));
+                    Assert.Equal(1, host.Wrapper.OnSDFFileReloaded2(1, new[] { sdf }, new[] { "Board1" }, new[] { running }, 1));
+                    Assert.Equal(running == 0, host.Errors.Entries.Any(e => e.Id == DSErrorConstants.IDS_INANIMATIONMODE_INFO));
+                    Assert.Equal(running == 1, ((System.Timers.Timer)Host.Get(host.Wrapper, "m_TimerActiveDatabase")).Enabled);
+                    if (running == 0) continue;
+                    TreeNode db = Flatten(host.Tree.Nodes).First(n => n.Text == "CAN1").Nodes[0];
+                    DateTime end = DateTime.Now.AddSeconds(6);
+                    while (db.ImageIndex != 2 && DateTime.Now < end)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(20);
+                    }
+                    Assert.Equal(2, db.ImageIndex);
+                    host.Wrapper.SetApplicationRunning(false);
+
+                    // Aligning re-reads the RTI documents into the configuration (the tree is not rebuilt).
+                    File.WriteAllText(cancfg, System.Text.RegularExpressions.Regex.Replace(text,
+                        "<Message m_sName=\"BodyStatus\".*?</Message>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
+                    string[] docs = { cancfg };
+                    Assert.Equal("", host.Wrapper.AlignBusManagerToSDF(ref docs));
+                    dSPACE.CANMMGUI.DSElements.DSRTIMessage msg = null;
+                    Assert.False(DsBusManagerWrapper.m_DocumentManager.GetRTIMessageByName("CAN1", "Sample", "can1", "BodyStatus", ref msg));
+                    Assert.True(DsBusManagerWrapper.m_DocumentManager.GetRTIMessageByName("CAN1", "Sample", "can1", "EngineData", ref msg));
+                }
+        }
+
+        [Fact]
+        public void NewBoardAssignedByTheHostBecomesCurrentAndSimulinkStopsTheApplication()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                string sdf = host.File_("Sample.sdf");
+                // A board other than the one the variable browser has is refused.
+                Assert.Equal(0, host.Wrapper.OnNewBoardAssigned("Board2"));
+                Assert.Equal("Board1", host.Wrapper.GetCurrentBoard());
+
+                Browser(host).AssignPlatform(sdf, "Board2");
+                Assert.Equal(1, host.Wrapper.OnNewBoardAssigned("Board2"));
+                Assert.Equal("Board2", host.Wrapper.GetCurrentBoard());
+                Assert.Equal(new[] { "Board2" }, host.Doc.GetConfiguredPlatforms());
+
+                TreeNode db = RunApplication(host);
+                Assert.Equal(2, db.ImageIndex);
+                Browser(host).AssignPlatform(sdf, "NoBoard");
+                Assert.Equal(1, host.Wrapper.OnNewBoardAssigned("SIMULINK"));
+                Assert.Equal("NoBoard", host.Wrapper.GetCurrentBoard());
+                Assert.Equal(3, db.ImageIndex);
+            }
+        }
     }
 }

@@ -344,5 +344,39 @@ namespace BusManagerWrapper.Tests
                 }
             }
         }
+
+        [Fact]
+        public void GatewayNodeOpensAndClosesItsLayout()
+        {
+            using (Host host = new Host())
+            {
+                Assert.True(host.New());
+                TreeNode gateway = Node(host, "RT-CAN HW", "Gateway1[CAN1-CAN2]");
+                Assert.Equal(40, gateway.ImageIndex);
+                var menu = gateway.ContextMenuStrip;
+                ToolStripItem close = menu.Items["tsCloseGatewayLayout"];
+
+                // Close Layout is offered only while the layout is open.
+                host.Tree.SelectedNode = gateway;
+                Host.Call(host.Wrapper, "m_mnuGatewayNode_Opening", menu, new System.ComponentModel.CancelEventArgs());
+                Assert.False(close.Enabled);
+                Click(host, gateway, "GatewayCreateLayout_Click");
+                Assert.Equal(new[] { "gateway1" }, LayoutNames(host));
+                // The two direction headlines of a gateway without filters.
+                Assert.Equal(2, Layouts(host).Item("gateway1").Instruments.Count);
+                Host.Call(host.Wrapper, "m_mnuGatewayNode_Opening", menu, new System.ComponentModel.CancelEventArgs());
+                Assert.True(close.Enabled);
+                // Open again brings the open layout to the front instead of building a second one.
+                Layouts(host).Item("gateway1").Active = false;
+                Click(host, gateway, "GatewayCreateLayout_Click");
+                Assert.True(Layouts(host).Item("gateway1").Active);
+                Assert.Single(LayoutNames(host));
+
+                Click(host, gateway, "GatewayCloseLayout_Click");
+                Assert.Empty(LayoutNames(host));
+                Assert.True(host.Wrapper.GetModified());
+                Assert.Empty(host.Errors.Entries.Where(e => e.Kind == "error"));
+            }
+        }
     }
 }
