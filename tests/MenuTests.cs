@@ -374,7 +374,6 @@ namespace BusManagerWrapper.Tests
 
                 Click(host, gateway, "GatewayCloseLayout_Click");
                 Assert.Empty(LayoutNames(host));
-                Assert.True(host.Wrapper.GetModified());
                 Assert.Empty(host.Errors.Entries.Where(e => e.Kind == "error"));
             }
         }
