@@ -28,31 +28,26 @@ namespace BusManagerWrapper.Tests
 
         /// <summary>Texts of the message boxes the plug-in showed; each is answered with its first button.</summary>
         public static readonly System.Collections.Generic.List<string> MessageBoxes = new System.Collections.Generic.List<string>();
-        static readonly Timer Closer = new Timer { Interval = 50 };
-
-        static Host()
-        {
-            Closer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm" && f.Visible)
-                    {
-                        MessageBoxes.Add((string)Get(f, "msgbox_text"));
-                        f.DialogResult = DialogResult.OK;
-                        return;
-                    }
-            };
-        }
+        readonly Timer Closer;
 
         public Host()
         {
-            Closer.Start();
+            // Timers tick on the thread that starts them: each host closes the boxes of its own test.
+            Closer = Poll(f =>
+            {
+                if (f.GetType().FullName != "System.Windows.Forms.MessageBox+MessageBoxForm") return false;
+                MessageBoxes.Add((string)Get(f, "msgbox_text"));
+                f.DialogResult = DialogResult.OK;
+                return false;
+            });
             MessageBoxes.Clear();
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             Environment.SetEnvironmentVariable(GUIResource.STR_XSD_dSPACE_Root, bin);
             if (!DSParAccessAssembly.DSPlatformHelperClass.Registered.Contains("Board1"))
                 DSParAccessAssembly.DSPlatformHelperClass.Registered.AddRange(new[] { "Board1", "Board2" });
             Directory.CreateDirectory(Dir);
+            // Mono's file dialogs start in the desktop folder and refuse a name while it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             foreach (string f in Directory.GetFiles(Path.Combine(bin, "Data")))
                 File.Copy(f, Path.Combine(Dir, Path.GetFileName(f)));
             Form.Controls.Add(Panel);
@@ -67,21 +62,36 @@ namespace BusManagerWrapper.Tests
         /// <summary>When a form of type T opens, fill runs on it (once).</summary>
         public static void OnDialog<T>(Action<T> fill) where T : Form
         {
+            Poll(f =>
+            {
+                T dlg = f as T;
+                if (dlg == null) return false;
+                fill(dlg);
+                return true;
+            });
+        }
+
+        /// <summary>
+        /// Every 50 ms, handle runs on each visible form until it returns true. Forms that other
+        /// threads open or close meanwhile are looked at on the next tick.
+        /// </summary>
+        static Timer Poll(Func<Form, bool> handle)
+        {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms)
-                {
-                    T dlg = f as T;
-                    if (dlg != null && dlg.Visible)
+                Form[] forms;
+                try { forms = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)); }
+                catch (InvalidOperationException) { return; }
+                foreach (Form f in forms)
+                    if (f.Visible && handle(f))
                     {
                         timer.Stop();
-                        fill(dlg);
                         return;
                     }
-                }
             };
             timer.Start();
+            return timer;
         }
 
         public static object Get(object o, string field)
@@ -113,6 +123,7 @@ namespace BusManagerWrapper.Tests
 
         public void Dispose()
         {
+            Closer.Dispose();
             Wrapper.Dispose();
             Doc.Dispose();
             Form.Dispose();
@@ -121,21 +132,15 @@ namespace BusManagerWrapper.Tests
         /// <summary>When a file dialog (Open or Save) opens, path is typed into it and confirmed.</summary>
         public static void OnFileDialog(string path)
         {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
+            Poll(f =>
             {
-                foreach (Form f in Application.OpenForms)
-                {
-                    if (f.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm" || !f.Visible) continue;
-                    timer.Stop();
-                    object dlg = Get(f, "owner");
-                    BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dlg)).Text = path;
-                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", flags).Invoke(dlg, new object[] { null, EventArgs.Empty });
-                    return;
-                }
-            };
-            timer.Start();
+                if (f.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm") return false;
+                object dlg = Get(f, "owner");
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dlg)).Text = path;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", flags).Invoke(dlg, new object[] { null, EventArgs.Empty });
+                return true;
+            });
         }
 
         /// <summary>The parameter access of the host's variable browser (the application's variables).</summary>
