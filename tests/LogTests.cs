@@ -27,9 +27,7 @@ namespace BusManagerWrapper.Tests
         {
             using (Host host = new Host())
             {
-                Assert.True(host.New());
-                TreeNode controller = ReplayTests.Controller(host);
-                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                TreeNode controller = MonitoringTests.NewWithUnfilteredMonitor(host);
                 MonitoringTests.Start(host);
                 host.Bus.ReplayMessages(controller.Text, "", "", null, MonitoringTests.Frames, MonitoringTests.Frames.Length, true);
                 STreeListView view = MonitoringTests.Window(host, controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
@@ -131,9 +129,7 @@ namespace BusManagerWrapper.Tests
         {
             using (Host host = new Host())
             {
-                Assert.True(host.New());
-                TreeNode controller = ReplayTests.Controller(host);
-                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                TreeNode controller = MonitoringTests.NewWithUnfilteredMonitor(host);
                 object thread = Thread(controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
                 uint other = host.Wrapper.GetCANUniqueIDOnControllerName("CAN2");
                 File.WriteAllText(host.File_("empty.csv"), "");

@@ -49,9 +49,7 @@ namespace BusManagerWrapper.Tests
         {
             using (Host host = new Host())
             {
-                Assert.True(host.New());
-                TreeNode controller = ReplayTests.Controller(host);
-                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                TreeNode controller = MonitoringTests.NewWithUnfilteredMonitor(host);
                 object handle = host.Views.OpenViews.Single().Key;
 
                 Assert.True(host.Wrapper.OnPreStartCANMonitoring());
@@ -76,6 +74,15 @@ namespace BusManagerWrapper.Tests
                     .m_dicCIDVsdictFIDVsBusMonitorThread[controller.Text][DsBusManagerWrapperDefines.UnFilteredBMWFilterID];
                 Assert.False(((DSBusMonitoringWindowThread)thread).IsBusMonitoringWindowOpen());
             }
+        }
+
+        /// <summary>New document, then CAN1's menu opens its unfiltered monitor window.</summary>
+        internal static TreeNode NewWithUnfilteredMonitor(Host host)
+        {
+            Assert.True(host.New());
+            TreeNode controller = ReplayTests.Controller(host);
+            ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+            return controller;
         }
 
         /// <summary>The host starts monitoring.</summary>
@@ -138,9 +145,7 @@ namespace BusManagerWrapper.Tests
         {
             using (Host host = new Host())
             {
-                Assert.True(host.New());
-                TreeNode controller = ReplayTests.Controller(host);
-                ReplayTests.ClickMenu(host, controller, GUIResource.STR_BMW_OpenUnfilteredCANMonitor);
+                TreeNode controller = MonitoringTests.NewWithUnfilteredMonitor(host);
                 Form viewForm = Application.OpenForms.Cast<Form>().Last();
                 host.Views.ViewResized += (h, width, height) => host.Wrapper.OnReSizeBusMonitorWindow(h, height, width);   // as the host does
                 Start(host);
