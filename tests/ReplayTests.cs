@@ -128,7 +128,20 @@ namespace BusManagerWrapper.Tests
                 uint[] lad, data1;
                 Assert.Equal(new uint[] { 291, 1110 }, Fetch(host.Bus, out lad, out data1));
                 Assert.Equal(host.Wrapper.GetCANUniqueIDOnControllerName(controller.Text), lad[0] >> 17);
+                // With the application running, a database that is not active can be activated only once the replay has stopped.
+                host.Wrapper.SetCurrentAppBoardStatus(1, new[] { host.File_("Sample.sdf") }, new[] { "Board1" }, new[] { 1 });
+                host.Wrapper.SetApplicationRunning(true);
+                TreeNode other = Flatten(host.Tree.Nodes).First(n => n.Parent != null && n.Parent.Text == "CAN2" && n.ContextMenuStrip != null);
+                Func<bool> activate = () =>
+                {
+                    host.Tree.SelectedNode = other;
+                    Host.Call(other.ContextMenuStrip, "OnOpening", new System.ComponentModel.CancelEventArgs());
+                    return other.ContextMenuStrip.Items[2].Enabled;
+                };
+                Assert.False(activate());
                 Assert.True(host.Wrapper.StopCanReplay());
+                Assert.True(activate());
+                host.Wrapper.SetApplicationRunning(false);
             }
         }
 

@@ -518,6 +518,7 @@ namespace BusManagerWrapper
 			{
 				CanReplay.ReplayManager oReplayManager = CanReplay.ReplayManager.instance;
 				oReplayManager.StopAllReplay();
+				DsUtils.instance.IsReplayStarted = false;
 
 				bIsReplayStopSuccessful = true;
 			}
