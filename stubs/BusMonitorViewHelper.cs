@@ -19,7 +19,7 @@ namespace BusMonitorViewHelper
     {
         private readonly Dictionary<int, Form> m_Views = new Dictionary<int, Form>();
 
-        /// <summary>Raised with the view's handle, width and height when the user resizes it.</summary>
+        /// <summary>Raised with the view's handle, width and height when the view opens and when the user resizes it.</summary>
         public event Action<object, int, int> ViewResized;
 
         /// <summary>Raised with the view's handle when the user closes it.</summary>
@@ -35,10 +35,13 @@ namespace BusMonitorViewHelper
             int handle = view.Handle.ToInt32();
             m_Views[handle] = view;
             hwndParent = handle;
-            view.Resize += delegate
+            MethodInvoker reportSize = delegate
             {
                 if (ViewResized != null) ViewResized(handle, view.ClientSize.Width, view.ClientSize.Height);
             };
+            view.Resize += delegate { reportSize(); };
+            // The view reports its first size too, once the plug-in has taken the handle.
+            view.BeginInvoke(reportSize);
             view.FormClosed += delegate
             {
                 if (m_Views.Remove(handle) && ViewClosed != null) ViewClosed(handle);

@@ -53,6 +53,7 @@ namespace BusManagerWrapper.Tests
             Form.Controls.Add(Panel);
             Form.Show();
             Bus.ResolveCANUniqueID = Wrapper.GetCANUniqueIDOnControllerName;
+            Views.ViewResized += (h, width, height) => Wrapper.OnReSizeBusMonitorWindow(h, height, width);
             Doc.SetBusManagerWrapper(Wrapper, Errors, Bus, Views, Bus, Dynamic);
             Wrapper.Create(new SwampAssembly._Application(), Panel.Handle.ToInt32());
         }

@@ -147,10 +147,12 @@ namespace BusManagerWrapper.Tests
             {
                 TreeNode controller = MonitoringTests.NewWithUnfilteredMonitor(host);
                 Form viewForm = Application.OpenForms.Cast<Form>().Last();
-                host.Views.ViewResized += (h, width, height) => host.Wrapper.OnReSizeBusMonitorWindow(h, height, width);   // as the host does
+                STreeListView view = Window(host, controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
+                // The first window of the session fills its view without a resize.
+                Application.DoEvents();
+                Assert.Equal(viewForm.ClientSize, view.Size);
                 Start(host);
                 host.Bus.ReplayMessages(controller.Text, "", "", null, new[] { "0.100,512,2,0X0132L", "0.300,1000,1,0X07L", "0.500,512,2,0X0232L" }, 3, true);
-                STreeListView view = Window(host, controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
                 Fetch(host, view, 2);
                 object thread = ((DSBusMonitoringSettingsHandler)Host.Get(DsBusManagerWrapper.m_BusMonitorHelper, "m_BusMonitoringSettingsHandler"))
                     .m_dicCIDVsdictFIDVsBusMonitorThread[controller.Text][DsBusManagerWrapperDefines.UnFilteredBMWFilterID];
