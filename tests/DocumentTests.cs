@@ -74,7 +74,8 @@ namespace BusManagerWrapper.Tests
                 Assert.True(host.Wrapper.GetModified());
                 string tree = Texts(host.Tree);
 
-                string xml = host.File_("Saved.xml");
+                // Saved in a folder below the SDF's: the document keeps the SDF's path relative to its own.
+                string xml = Path.Combine(Directory.CreateDirectory(host.File_("out")).FullName, "Saved.xml");
                 Host.OnFileDialog(xml);
                 Assert.True(host.Doc.OnSaveDocumentAs());
                 Assert.True(File.Exists(xml));
@@ -86,6 +87,8 @@ namespace BusManagerWrapper.Tests
                 Assert.True(Open(host, xml), string.Join(";", Host.MessageBoxes) + string.Join(";", host.Errors.Entries.Select(e => e.Kind + e.Id + e.Text1 + e.Text2)));
                 Assert.Equal(tree, Texts(host.Tree));
                 Assert.Equal("Board1", host.Wrapper.GetCurrentBoard());
+                Assert.Equal(Path.Combine("..", "Sample.sdf"), DsBusManagerWrapper.m_DocumentManager.SourceFileRelativePath);
+                Assert.Equal(host.File_("Sample.sdf"), host.Wrapper.GetSourceSDF());
                 IDictionary filters = (IDictionary)Host.Get(host.Wrapper, "m_dictControllerNameVsEMessageDirection");
                 Assert.Equal("ERXmessage", filters["CAN1"].ToString());
             }
@@ -121,6 +124,13 @@ namespace BusManagerWrapper.Tests
                 File.WriteAllText(host.File_("NoType.sdf"), "[System]\nRTP=RTP1\n");
                 Assert.False(host.Doc.GetRTIDocuments(host.File_("NoType.sdf"), out docs, out platforms));
                 Assert.Contains(host.Errors.Entries, e => e.Kind == "error" && e.Id == DSErrorConstants.IDS_SDFSYSTEMTYPE_ERROR);
+                // A multi-processor SDF gives the RTI documents that exist and each board once.
+                File.Copy(cancfg, host.File_("Second_RTICANMM.cancfg"));
+                File.WriteAllText(host.File_("Multi.sdf"), "[System]\nSystemType=MultiProcessorSystem\nRTP1=RTP1\nRTP2=RTP2\nRTP3=RTP3\n" +
+                    "[RTP1]\nBoardName=Board1\nFile=Sample.dbc\n[RTP2]\nBoardName=Board1\nFile=Missing.dbc\n[RTP3]\nBoardName=Board2\nFile=Second.dbc\n");
+                Assert.True(host.Doc.GetRTIDocuments(host.File_("Multi.sdf"), out docs, out platforms));
+                Assert.Equal(new[] { cancfg, host.File_("Second_RTICANMM.cancfg") }, docs);
+                Assert.Equal(new[] { "Board1", "Board2" }, platforms);
 
                 Assert.Equal(new[] { "Board1", "Board2" }, host.Doc.GetRegisteredPlatforms(new[] { "Board1" }, DIALOGTYPE.ESDFDialog));
                 Assert.Null(host.Doc.GetRegisteredPlatforms(new string[0], DIALOGTYPE.ESDFDialog));
@@ -205,6 +215,14 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal(1, host.Wrapper.OnSDFFileReloaded(0));
                 Assert.DoesNotContain("BodyStatus", Texts(host.Tree));
                 Assert.Contains("EngineSpeed", Texts(host.Tree));
+
+                // Opened again, the document finds its SDF and follows the next build.
+                Assert.True(host.Doc.OnCloseDocument());
+                Assert.True(Open(host, host.File_("Saved.xml")));
+                File.WriteAllText(cancfg, File.ReadAllText(cancfg).Replace("7a2d3b5f-0000", "8b3e4c6a-0000").Replace("EngineTemp", "OilTemp"));
+                Assert.Equal(1, host.Wrapper.OnSDFFileReloaded(0));
+                Assert.Contains("OilTemp", Texts(host.Tree));
+                Assert.DoesNotContain("EngineTemp", Texts(host.Tree));
             }
         }
 

@@ -945,7 +945,7 @@ namespace BusManagerWrapper
             {
                 string strRelSourcePath = m_DocumentManager.SourceFileRelativePath;
 
-                pos = strDocumentPath.LastIndexOf("\\");
+                pos = strDocumentPath.LastIndexOf(Path.DirectorySeparatorChar);
                 string strCG3CanMonitorPath = strDocumentPath.Substring(0,pos+1);
 
                 if (System.IO.Path.IsPathRooted(strRelSourcePath) == false)

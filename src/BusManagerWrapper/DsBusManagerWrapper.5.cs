@@ -133,10 +133,10 @@ namespace BusManagerWrapper
         protected void SetFileRelativePath(string strFileName)
         {
             string strsdfname = GetSourceSDF();
-            // The text is split after the last backslash: "C:\a\b.sdf" gives directory "C:\a\" and
-            // file "b.sdf". With no backslash, LastIndexOf returns -1, so the directory is empty
-            // and the whole string is the file name.
-            int strindex = strsdfname.LastIndexOf("\\");
+            // The text is split after the last directory separator: "C:\a\b.sdf" gives directory
+            // "C:\a\" and file "b.sdf". With no separator, LastIndexOf returns -1, so the directory
+            // is empty and the whole string is the file name.
+            int strindex = strsdfname.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 
             // file name
             string strsdf = strsdfname.Substring(strindex+1);
@@ -145,7 +145,7 @@ namespace BusManagerWrapper
 
 
             // document path
-            strindex = strFileName.LastIndexOf("\\");
+            strindex = strFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string strdoc = strFileName.Substring(0, strindex+1);
 
 
@@ -153,10 +153,10 @@ namespace BusManagerWrapper
             // saved in, so the two can be moved together.
             string strRelativePath = EvaluateRelativePath(strdoc,strsdfname);
             // A separator is added only when the relative path does not already end in one, so the
-            // result never has a doubled backslash. An empty relative path makes this index throw.
-            if (strRelativePath[strRelativePath.Length - 1] != '\\')
+            // result never has a doubled separator. An empty relative path makes this index throw.
+            if (strRelativePath[strRelativePath.Length - 1] != System.IO.Path.DirectorySeparatorChar)
             {
-                strsdf = "\\"+strsdf;
+                strsdf = System.IO.Path.DirectorySeparatorChar+strsdf;
             } 
             strRelativePath = strRelativePath +  strsdf;
             m_DocumentManager.SourceFileRelativePath = strRelativePath;

@@ -226,10 +226,10 @@ namespace BusManagerWrapper
             List<string> rtiPathlist = new List<string>();
             List<string> lstConfigPlatforms = new List<string>();
 
-            // The working directory keeps its trailing backslash so the relative File entries can
-            // be appended directly. The SDF path must contain a '\', otherwise Remove throws, and
-            // this method has no catch of its own.
-            string workingDir = a_strSDFDocPath.Remove(a_strSDFDocPath.LastIndexOf("\\")) + "\\";
+            // The working directory keeps its trailing separator so the relative File entries can
+            // be appended directly. The SDF path must contain a separator, otherwise Remove throws,
+            // and this method has no catch of its own.
+            string workingDir = a_strSDFDocPath.Remove(a_strSDFDocPath.LastIndexOf(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar;
 
             bRetVal = GetRTPTags(a_strSDFDocPath, allRTPtag);
 
@@ -463,8 +463,7 @@ namespace BusManagerWrapper
             string relativePath = string.Empty;
             for (int i = numCommonNodeFound; i < mainDirUri.Length; i++)
             {
-                // The ".." steps are joined with the platform separator, but the file segments
-                // below always use '\'.
+                // The ".." steps and the file segments below are joined with the platform separator.
                 if (i > numCommonNodeFound)
                 {
                     relativePath += Path.DirectorySeparatorChar;
@@ -479,7 +478,7 @@ namespace BusManagerWrapper
 
             for (int i = numCommonNodeFound; i < absoluteFileUri.Length; i++)
             {
-                relativePath += "\\";
+                relativePath += Path.DirectorySeparatorChar;
                 relativePath += absoluteFileUri[i];
             }
 
