@@ -65,13 +65,19 @@ namespace BusManagerWrapper.Tests
             }
         }
 
-        /// <summary>The user selects the node, opens its context menu and clicks the item with this text.</summary>
-        internal static void ClickMenu(Host host, TreeNode node, string text)
+        /// <summary>The user selects the node and opens its context menu.</summary>
+        internal static ContextMenuStrip OpenMenu(Host host, TreeNode node)
         {
             host.Tree.SelectedNode = node;
             ContextMenuStrip menu = node.ContextMenuStrip;
             Host.Call(menu, "OnOpening", new System.ComponentModel.CancelEventArgs());
-            menu.Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick();
+            return menu;
+        }
+
+        /// <summary>The user opens the node's context menu and clicks the item with this text.</summary>
+        internal static void ClickMenu(Host host, TreeNode node, string text)
+        {
+            OpenMenu(host, node).Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick();
         }
 
         internal static TreeNode Controller(Host host)
@@ -132,12 +138,7 @@ namespace BusManagerWrapper.Tests
                 host.Wrapper.SetCurrentAppBoardStatus(1, new[] { host.File_("Sample.sdf") }, new[] { "Board1" }, new[] { 1 });
                 host.Wrapper.SetApplicationRunning(true);
                 TreeNode other = Flatten(host.Tree.Nodes).First(n => n.Parent != null && n.Parent.Text == "CAN2" && n.ContextMenuStrip != null);
-                Func<bool> activate = () =>
-                {
-                    host.Tree.SelectedNode = other;
-                    Host.Call(other.ContextMenuStrip, "OnOpening", new System.ComponentModel.CancelEventArgs());
-                    return other.ContextMenuStrip.Items[2].Enabled;
-                };
+                Func<bool> activate = () => OpenMenu(host, other).Items[2].Enabled;
                 Assert.False(activate());
                 Assert.True(host.Wrapper.StopCanReplay());
                 Assert.True(activate());
