@@ -97,7 +97,7 @@ namespace BusManagerWrapper
             {
                 Dictionary<UInt32, MessageData> msgData = new Dictionary<UInt32, MessageData>();
                 m_dictControllerNamesVsMsgIDs.Add(a_sControllerName, msgData);
-                m_dictControllerVsOpenBMWCount.Add(a_sControllerName, 0);
+                m_dictControllerVsOpenBMWCount[a_sControllerName] = 0;
             }
         }
 
@@ -1015,10 +1015,13 @@ namespace BusManagerWrapper
             {
                 foreach (KeyValuePair<UInt32, DSBusMonitoringWindowThread> oBMWThread in oDictFIDVsBMWThread.Value)
                 {
+                    bool bWasOpen = oBMWThread.Value.IsBusMonitoringWindowOpen();
                     oBMWThread.Value.OnCloseBusMonitoringWindow();
-                    // Every thread lowers its controller's count, whether or not its window was
-                    // open.
-                    m_dictControllerVsOpenBMWCount[oDictFIDVsBMWThread.Key] -= 1;
+                    // Only a thread whose window was open lowers its controller's count.
+                    if (bWasOpen)
+                    {
+                        m_dictControllerVsOpenBMWCount[oDictFIDVsBMWThread.Key] -= 1;
+                    }
                     oBMWThread.Value.ReSetParentWindowHandle();
                 }
             }
