@@ -965,8 +965,8 @@ namespace BusManagerWrapper
                         if (l_bInitialized)
                         {
                             // After a write, ResetSession switches both file modes to Append. A
-                            // later save uses whatever mode is current.
-                            m_CSVFileHandler.WriteData(l_ArrMessageStruct, m_FileModeUnfiltered);
+                            // save always recreates the chosen file.
+                            m_CSVFileHandler.WriteData(l_ArrMessageStruct, FileMode.Create);
                             ResetSession();
                         }
 
@@ -1324,12 +1324,18 @@ namespace BusManagerWrapper
                         // window queues everything.
                         if((m_dictCANUniqueIDs.ContainsKey(l_ArrMessageStruct[l_i32Index].m_ui32CANUnqiueID)))
                         {
-                            m_LatestMessageStructListLocal.Add(l_ArrMessageStruct[l_i32Index]);
+                            lock (m_LatestMessageStructListLocal)
+                            {
+                                m_LatestMessageStructListLocal.Add(l_ArrMessageStruct[l_i32Index]);
+                            }
                         }
                     }
                     else
                     {
-                        m_LatestMessageStructListLocal.Add(l_ArrMessageStruct[l_i32Index]);
+                        lock (m_LatestMessageStructListLocal)
+                        {
+                            m_LatestMessageStructListLocal.Add(l_ArrMessageStruct[l_i32Index]);
+                        }
                     }
 
                     // Stops part-way through the array if monitoring is stopped during the copy.
@@ -1663,8 +1669,11 @@ namespace BusManagerWrapper
             {
                 // Removing from the front keeps arrival order while draining. Index is ignored in
                 // this mode.
-                l_MessageStruct = m_LatestMessageStructListLocal[0];
-                m_LatestMessageStructListLocal.RemoveAt(0);
+                lock (m_LatestMessageStructListLocal)
+                {
+                    l_MessageStruct = m_LatestMessageStructListLocal[0];
+                    m_LatestMessageStructListLocal.RemoveAt(0);
+                }
             }
             else
             {
@@ -2156,8 +2165,8 @@ namespace BusManagerWrapper
                     if (m_dictMsgIDVsRowID.ContainsKey(a_MessageStruct.m_ui32MsgID))
                     {
                         // Called from the worker thread. The call is re-run synchronously on the
-                        // UI thread, and this pass only breaks out. The sort at the end still runs
-                        // on the calling thread.
+                        // UI thread, and this pass only breaks out. The sort at the end runs only
+                        // on the UI thread.
                         if (BMWTreeListView.InvokeRequired)
                         {
                             SetSTreeItem objSTreeItem = new SetSTreeItem(AddItems);
@@ -2401,7 +2410,7 @@ namespace BusManagerWrapper
 
             // Only static views are re-sorted after each message. Floating views keep arrival
             // order.
-            if (l_BMWShowMode != EBMWShowMode.EBMW_Invalid && IsStaticView())
+            if (l_BMWShowMode != EBMWShowMode.EBMW_Invalid && IsStaticView() && !BMWTreeListView.InvokeRequired)
             {
                 BMWTreeListView.SortColumn();
             }            
