@@ -143,8 +143,8 @@ namespace BusManagerWrapper
         }
 
         /// <summary>
-        /// Returns false only when the user chose Yes and the save failed. No and Cancel both
-        /// return true, so the caller goes on and the changes are dropped.
+        /// Returns false when the user chose Cancel, or chose Yes and the save failed. No
+        /// returns true, so the caller goes on and the changes are dropped.
         /// </summary>
         private bool ConfirmSaveDocument()
         {
@@ -165,6 +165,10 @@ namespace BusManagerWrapper
                 if (DSERRBMW_UserEnum.DSERRBMW_UE_Yes == enumSelection)
                 {
                     bResult = m_BusManagerWrapper.SaveDocument();
+                }
+                else if (DSERRBMW_UserEnum.DSERRBMW_UE_Cancel == enumSelection)
+                {
+                    bResult = false;
                 }
             }
             return bResult;
