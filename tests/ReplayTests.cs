@@ -131,6 +131,11 @@ namespace BusManagerWrapper.Tests
 
                 Assert.True(host.Wrapper.PreStartCanReplay());
                 Assert.True(host.Wrapper.StartCanReplay());
+                // While it replays, the controller's unfiltered monitor and replay are greyed, and a filter can still be created.
+                Func<string, bool> enabled = text => OpenMenu(host, controller).Items.Cast<ToolStripItem>().First(i => i.Text == text).Enabled;
+                Assert.False(enabled(GUIResource.STR_BMW_OpenUnfilteredCANMonitor));
+                Assert.False(enabled(GUIResource.STR_OpenUnfilteredCANReplay));
+                Assert.True(enabled(GUIResource.STR_FS_CreateCANMonitorFilter));
                 uint[] lad, data1;
                 Assert.Equal(new uint[] { 291, 1110 }, Fetch(host.Bus, out lad, out data1));
                 Assert.Equal(host.Wrapper.GetCANUniqueIDOnControllerName(controller.Text), lad[0] >> 17);

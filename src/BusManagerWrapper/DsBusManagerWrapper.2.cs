@@ -106,7 +106,7 @@ namespace BusManagerWrapper
 
         /// <summary>
         /// Indices 0 to 2 are the Activate-all, Deactivate-all and Delete-all filter entries, and
-        /// indices 4 and 5 are the unfiltered CAN monitor and unfiltered CAN replay entries, as
+        /// indices 3 and 4 are the unfiltered CAN monitor and unfiltered CAN replay entries, as
         /// ordered in arrCntrlMenuItems. Reordering that array requires changing these indices.
         /// </summary>
         protected void m_mnuController_Opening(object sender, CancelEventArgs e)
@@ -162,13 +162,13 @@ namespace BusManagerWrapper
             {
                 if (CanReplay.ReplayManager.instance.IsRunning(nodCurrentNode.Text, Convert.ToString(0)))
                 {
+                    m_mnuController.Items[3].Enabled = false;
                     m_mnuController.Items[4].Enabled = false;
-                    m_mnuController.Items[5].Enabled = false;
                 }
                 else
                 {
+                    m_mnuController.Items[3].Enabled = true;
                     m_mnuController.Items[4].Enabled = true;
-                    m_mnuController.Items[5].Enabled = true;
                 }
             }
             // Only the item named "tsAddDatabase" is looked up by name. That item is created in
@@ -401,7 +401,7 @@ namespace BusManagerWrapper
             toolStripVFShowOnlyTXMessages = new ToolStripMenuItem(GUIResource.STR_VF_ShowOnlyTXMessages);
             toolStripVFShowOnlyRXMessages = new ToolStripMenuItem(GUIResource.STR_VF_ShowOnlyRXMessages);
 
-            // Positions 0 to 2, 4 and 5 are read by m_mnuController_Opening.
+            // Positions 0 to 4 are read by m_mnuController_Opening.
             arrCntrlMenuItems = new ToolStripItem[]
                     {
                         toolStripFSActivateAllFilters,
