@@ -489,7 +489,7 @@ namespace BusManagerWrapper
         private void saveFileDlg_FileOk(object sender, CancelEventArgs e)
         {
             // This runs when the user confirms the save dialog. Setting e.Cancel keeps the dialog
-            // open after a failed name check so the user can pick another name.
+            // open after a failed name check or export so the user can pick another name.
             try
             {
                 // A tree node must be selected and its Tag must be a tagMainBlock. Its parent
@@ -523,6 +523,8 @@ namespace BusManagerWrapper
             catch (Exception exception)
             {
                 DsUtils.SetStackTraceMessage("Error....:Error exporting database to XML " + exception.StackTrace);
+                DsUtils.ShowError(DSErrorConstants.IDS_EXPORT_DATABASE_ERROR, exception.Message);
+                e.Cancel = true;
             }
         }
 
@@ -540,7 +542,7 @@ namespace BusManagerWrapper
             int LengthDBName = endIndex - startIndex - 1;
             string DBName = sFilePath.Substring(startIndex + 1, LengthDBName);
 
-            Regex DBNameRegEx = new Regex(@"^[a-zA-Z0-9]+([_a-zA-Z0-9]*[a-zA-Z0-9]){0,}$");
+            Regex DBNameRegEx = new Regex(@"^[a-zA-Z0-9]([_a-zA-Z0-9]*[a-zA-Z0-9])?$");
 
             if (DBNameRegEx.IsMatch(DBName))
             {
