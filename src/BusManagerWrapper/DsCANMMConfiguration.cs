@@ -238,9 +238,8 @@ namespace BusManagerWrapper
             bool bRetVal = true;
             try
             {
-                // OpenOrCreate does not truncate, so writing from position 0 overwrites the start
-                // of an existing file that is longer than the new text.
-                m_fstream = new System.IO.FileStream(a_sFileName, System.IO.FileMode.OpenOrCreate);
+                // Create truncates an existing file, so the new log replaces its whole content.
+                m_fstream = new System.IO.FileStream(a_sFileName, System.IO.FileMode.Create);
                 m_swLogWriter = new System.IO.StreamWriter(m_fstream, System.Text.Encoding.ASCII);
             }
             catch (System.IO.IOException)
