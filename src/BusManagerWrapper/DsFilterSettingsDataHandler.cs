@@ -250,10 +250,10 @@ namespace BusManagerWrapper
                 // reads the live settings.
                 m_dictFIDVsDsFilterSettingsData = new Dictionary<ushort, DsFilterSettingsData>();
                 m_dictFIDVsDsFilterSettingsData = m_dictCIDVsdictFIDVsFilterSettingsData[a_sControllerName];
+                m_listFilterIDs.Clear();
                 foreach (KeyValuePair<ushort, DsFilterSettingsData> pair in m_dictFIDVsDsFilterSettingsData)
                 {
-                    // Added on top of what is already in the list, so a walk left unfinished
-                    // leaves its IDs queued before these.
+                    // The list is cleared first, so IDs left by an unfinished walk are dropped.
                     m_listFilterIDs.Add(pair.Key);
                 }
                 bResult = true;
