@@ -59,9 +59,9 @@ namespace BusManagerWrapper
             string layoutname = MAKRO;
             string role = m_BusManagerWrapper.GetCurrentSDFFilePath();
             // The .lay file goes next to the current SDF file. The substring keeps the trailing
-            // backslash, and one more is added.
+            // backslash.
             string FileDirectory = role.Substring(0, 1 + role.LastIndexOf("\\"));
-            string layoutFullFilePath = FileDirectory + "\\" + layoutname + ".lay";
+            string layoutFullFilePath = FileDirectory + layoutname + ".lay";
             InstAutoAssembly.Layouts layouts = this.instrumentation.Layouts;
 
             // A layout with the same full path is removed case-insensitively before being added
@@ -803,11 +803,11 @@ namespace BusManagerWrapper
 					{
 						if (shot.m_DBSignal["Offs"] != null)
 						{
-							offs = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Offs"]).m_sParamValue);
+							offs = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Offs"]).m_sParamValue, provider2);
 						}
 						if (shot.m_DBSignal["Fac"] != null)
 						{
-							fac = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Fac"]).m_sParamValue);
+							fac = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Fac"]).m_sParamValue, provider2);
 						}
 						// This must use the same unscaled test as the per-signal rows. Otherwise
 						// the extra Constant and Signal Value headlines would not line up with the
@@ -923,8 +923,8 @@ namespace BusManagerWrapper
                 else
                 {
                     // The database parameters are parsed with the en-US format where given, so a
-                    // decimal point parses the same on any system culture. Len and Offs use the
-                    // current culture, and a missing key throws, which ends the method with false.
+                    // decimal point parses the same on any system culture. Len uses the current
+                    // culture, and a missing key throws, which ends the method with false.
                     len = Convert.ToInt32(((DSMessageConfigParameter)son.m_DBSignal["Len"]).m_sParamValue);
                     double realbitstart = son.m_DBSignal.m_iStartBit;
                     absolutMinValue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["absMin"]).m_sParamValue, provider2);
@@ -934,7 +934,7 @@ namespace BusManagerWrapper
                     maxvalue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Max"]).m_sParamValue, provider2);
                     steprange = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Fac"]).m_sParamValue, provider2);
                     unit = ((DSMessageConfigParameter)son.m_DBSignal["Unit"]).m_sParamValue;
-                    offset = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Offs"]).m_sParamValue);
+                    offset = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Offs"]).m_sParamValue, provider2);
                 }
                 
                 int result = 0;
@@ -955,8 +955,9 @@ namespace BusManagerWrapper
                     factor = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Fac"]).m_sParamValue, provider2);
 				}
 
-				// These trace paths stay set from an earlier signal when the current signal lacks
-				// the entry. A row can therefore bind to a previous signal's variable.
+				// These trace paths are cleared for each signal, so a row never binds to a
+				// previous signal's variable.
+				receiver = anfrage = dyn_value = const_comment = sw_config = sw_constant = "";
 				if (son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null)
 				{
 					receiver = son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
@@ -981,7 +982,7 @@ namespace BusManagerWrapper
 				{
 					sw_constant = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["GW"].s_FQTracePath;
 				}
-				if (son.m_SignalVarContainer["GW"] != null)
+				if (son.m_SignalVarContainer != null && son.m_SignalVarContainer["GW"] != null)
 				{
 					result = 1;
 				}
@@ -1028,7 +1029,7 @@ namespace BusManagerWrapper
 				else
 				{
                     string mode_signal = null;
-                    if (message.m_DBMessage["ModeSignal"] != null)
+                    if (message.m_DBMessage != null && message.m_DBMessage["ModeSignal"] != null)
                     {
                         mode_signal = message.m_DBMessage["ModeSignal"].m_sParamValue;
                     }
@@ -1044,15 +1045,15 @@ namespace BusManagerWrapper
 				int use_const = 0;
 				// GlobalVariableList length gates the source selector. With no global variables no
 				// source box is drawn, although the column is still reserved.
-				byteNr = son.m_SignalVarContainer.GlobalVariableList.GetLength(0);
+				byteNr = son.m_SignalVarContainer != null ? son.m_SignalVarContainer.GlobalVariableList.GetLength(0) : 0;
 				
-				if (son.m_SignalVarContainer["Manip"] != null ||
+				if (son.m_SignalVarContainer != null && (son.m_SignalVarContainer["Manip"] != null ||
 					son.m_SignalVarContainer["Cnt"] != null ||
 					son.m_SignalVarContainer["Tgl"] != null ||
 					son.m_SignalVarContainer["Par"] !=null ||
 					son.m_SignalVarContainer["Err"] !=null ||
 					son.m_SignalVarContainer["DynVal"] !=null||
-					son.m_SignalVarContainer["IN"] == null)
+					son.m_SignalVarContainer["IN"] == null))
 				{
                     use_const = 1;
 				}
@@ -1063,12 +1064,12 @@ namespace BusManagerWrapper
                 
 				ArrayList optlist = new ArrayList();
 				ArrayList nnls = new ArrayList();
-				if (son.m_SignalVarContainer["Manip"] != null ||
+				if (son.m_SignalVarContainer != null && (son.m_SignalVarContainer["Manip"] != null ||
 					son.m_SignalVarContainer["Cnt"] != null ||
 					son.m_SignalVarContainer["Tgl"] != null ||
 					son.m_SignalVarContainer["Par"] !=null ||
 					son.m_SignalVarContainer["Err"] !=null ||
-					son.m_SignalVarContainer["DynVal"] != null)
+					son.m_SignalVarContainer["DynVal"] != null))
 				{
 
 					// The numbers are the source codes written to the Sw variable: 0 input or
