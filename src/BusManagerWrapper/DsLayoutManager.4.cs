@@ -154,7 +154,7 @@ namespace BusManagerWrapper
 				// Keeps the trailing backslash, for example "C:\a\b.sdf" gives "C:\a\".
 				path = sdfFilePath.Substring(0, 1 + sdfFilePath.LastIndexOf("\\"));
 
-				templatename = path + "\\" + tmpbox + ".lay";
+				templatename = path + tmpbox + ".lay";
 				
 				Layouts calLayouts = instrumentation.Layouts;
 
@@ -472,7 +472,7 @@ namespace BusManagerWrapper
 
 						sigUnits = ((dSPACE.CANMMGUI.DSElements.DSMessageConfigParameter)sg.m_DBSignal["Unit"]).m_sParamValue;
 
-						offset = System.Convert.ToDouble( ((dSPACE.CANMMGUI.DSElements.DSMessageConfigParameter)sg.m_DBSignal["Offs"]).m_sParamValue );
+						offset = System.Convert.ToDouble( ((dSPACE.CANMMGUI.DSElements.DSMessageConfigParameter)sg.m_DBSignal["Offs"]).m_sParamValue, provider );
 					}
 
 					if ( (sg.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null) )
