@@ -624,9 +624,9 @@ namespace BusManagerWrapper
                             CreateMainBlockFilters(border_width_nc, offset_top_1, Layout_Obj, SDFFilepath, sFilename, sGlobalTRCPrefix,
                                                         listECUMsgDir1, out Position_H, out Position_V);
                             // The next ECU headline starts 5 below the last filter panel. top_nc
-                            // adds up each ECU's end position and is used for the height.
+                            // keeps the lowest end position and is used for the height.
                             offset_top_1 = Convert.ToInt16(Position_V + 5);
-                            top_nc = Convert.ToInt16(top_nc + Position_V);
+                            top_nc = Math.Max(top_nc, Position_V);
                         }
                     }
                 }
@@ -653,7 +653,7 @@ namespace BusManagerWrapper
                             CreateMainBlockFilters(border_width_nc, offset_top_1, Layout_Obj, SDFFilepath, sFilename, sGlobalTRCPrefix,
                                                     listECUMsgDir2, out Position_H, out Position_V);
                             offset_top_1 = Convert.ToInt16(Position_V + 5);
-                            top_nc = Convert.ToInt16(top_nc + Position_V);
+                            top_nc = Math.Max(top_nc, Position_V);
                         }
                     }
                 }
@@ -661,8 +661,8 @@ namespace BusManagerWrapper
                 // Right edge of the second column: 285 + 275 = 560. This gives a width of 573.
                 left_nc = border_width_nc = Convert.ToInt16(275 + border_width_nc);
 
-                // The height is the summed end positions plus 32. For example, two ECUs ending at
-                // 200 and 300 give 10 + 500 + 32 = 542.
+                // The height is the lowest end position plus 32. For example, two ECUs ending at
+                // 200 and 300 give 300 + 32 = 332.
                 Int16 layoutHeight = (Int16)(top_nc + 32);
                 Int16 layoutWidth = (Int16)(left_nc + 13);
 
