@@ -251,9 +251,8 @@ namespace BusManagerWrapper
             {
                 foreach (DsGateWayFilter filter in lstOperate)
                 {
-                    // A filter with a null sending unit would throw here, because ToUpper is
-                    // called on it.
-                    if (filter.m_Message.m_sTxECU.ToUpper() == sTXECUName.ToUpper())
+                    // A filter with a null sending unit never matches and is skipped.
+                    if (filter.m_Message.m_sTxECU != null && filter.m_Message.m_sTxECU.ToUpper() == sTXECUName.ToUpper())
                     {
                         lstECUFilter.Add(filter);
                     }
