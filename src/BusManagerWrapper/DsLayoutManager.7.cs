@@ -55,7 +55,7 @@ namespace BusManagerWrapper
                 // This keeps the SDF folder up to and including its last backslash, for example
                 // "C:\p\a.sdf" becomes "C:\p\".
                 string path_1 = path.Substring(0, path.LastIndexOf(@"\", path.Length - 1) + 1);
-                string FullPathName = path_1 + "\\" + layoutname + ".lay";
+                string FullPathName = path_1 + layoutname + ".lay";
 
 
                 // DS Layout instance
@@ -316,7 +316,8 @@ namespace BusManagerWrapper
 
                         // The configured algorithm is marked "(default)" by matching its display
                         // name against the CRC list names.
-                        if ((message.m_TXSettings.m_GenericContainer["CRCAlg"] as DSRTIGlobalEnableSettings).m_sDisplayName == mainblock.m_GeneralInfo.m_CRCContainer.CRCList[i].m_sName)
+                        if (message.m_TXSettings.m_GenericContainer["CRCAlg"] != null &&
+                            (message.m_TXSettings.m_GenericContainer["CRCAlg"] as DSRTIGlobalEnableSettings).m_sDisplayName == mainblock.m_GeneralInfo.m_CRCContainer.CRCList[i].m_sName)
                         {
                             defaultalginame = mainblock.m_GeneralInfo.m_CRCContainer.CRCList[i].m_sName + " (default)";
                             sw = 1;
@@ -1554,16 +1555,19 @@ namespace BusManagerWrapper
                     {
                         if (signal != null && signal.m_DBSignal != null)
                         {
+                            offsetvalue = 0;
+                            factorvalue = 0;
+
                             //offset
                             if (signal.m_DBSignal["Offs"] != null)
                             {
-                                offsetvalue = Convert.ToDouble((signal.m_DBSignal["Offs"] as DSMessageConfigParameter).m_sParamValue);
+                                offsetvalue = Convert.ToDouble((signal.m_DBSignal["Offs"] as DSMessageConfigParameter).m_sParamValue, numberFormatInfo);
                             }
 
                             //factor
                             if (signal.m_DBSignal["Fac"] != null)
                             {
-                                factorvalue = Convert.ToDouble((signal.m_DBSignal["Fac"] as DSMessageConfigParameter).m_sParamValue);
+                                factorvalue = Convert.ToDouble((signal.m_DBSignal["Fac"] as DSMessageConfigParameter).m_sParamValue, numberFormatInfo);
                             }
 
                             //constant values
@@ -1793,10 +1797,16 @@ namespace BusManagerWrapper
                         unit = (currentDBSignal.m_DBSignal["Unit"] as DSMessageConfigParameter).m_sParamValue;
                         // sigval holds the signal offset. Value-name lists are only used when this
                         // offset is 0.
-                        sigval = System.Convert.ToDouble((currentDBSignal.m_DBSignal["Offs"] as DSMessageConfigParameter).m_sParamValue);
+                        sigval = System.Convert.ToDouble((currentDBSignal.m_DBSignal["Offs"] as DSMessageConfigParameter).m_sParamValue, numberFormatInfo);
                     }
 
                     signal_gateway = 0;
+                    valuepath = "";
+                    source = "";
+                    dynvalpath = "";
+                    dyncntpath = "";
+                    switchpath = "";
+                    gatewaypath = "";
 
                     double incr = 0.0;
 
@@ -1848,7 +1858,7 @@ namespace BusManagerWrapper
 
 
 
-                    if (currentDBSignal.m_SignalVarContainer["GW"] != null)
+                    if (currentDBSignal.m_SignalVarContainer != null && currentDBSignal.m_SignalVarContainer["GW"] != null)
                     {
                         signal_gateway = 1;
                     }
@@ -1923,7 +1933,7 @@ namespace BusManagerWrapper
                     else
                     {
                         string modeSignalName = null;
-                        if (message.m_DBMessage["ModeSignal"] != null)
+                        if (message.m_DBMessage != null && message.m_DBMessage["ModeSignal"] != null)
                         {
                             modeSignalName = (message.m_DBMessage["ModeSignal"] as DSMessageConfigParameter).m_sParamValue;
                         }
@@ -1967,15 +1977,15 @@ namespace BusManagerWrapper
 
                     // anzahlvar gates the source box. A signal with no global variables gets no
                     // source selection.
-                    int anzahlvar = currentDBSignal.m_SignalVarContainer.GlobalVariableList.GetLength(0);
+                    int anzahlvar = currentDBSignal.m_SignalVarContainer != null ? currentDBSignal.m_SignalVarContainer.GlobalVariableList.GetLength(0) : 0;
 
-                    if (currentDBSignal.m_SignalVarContainer["Manip"] != null ||
+                    if (currentDBSignal.m_SignalVarContainer != null && (currentDBSignal.m_SignalVarContainer["Manip"] != null ||
                            currentDBSignal.m_SignalVarContainer["Cnt"] != null ||
                            currentDBSignal.m_SignalVarContainer["Tgl"] != null ||
                            currentDBSignal.m_SignalVarContainer["Par"] != null ||
                            currentDBSignal.m_SignalVarContainer["Err"] != null ||
                            currentDBSignal.m_SignalVarContainer["DynVal"] != null ||
-                           currentDBSignal.m_SignalVarContainer["IN"] == null)
+                           currentDBSignal.m_SignalVarContainer["IN"] == null))
                     {
                         signal_switches = 1;
                     }
@@ -1990,12 +2000,12 @@ namespace BusManagerWrapper
 
 
                     //source
-                    if (currentDBSignal.m_SignalVarContainer["Manip"] != null ||
+                    if (currentDBSignal.m_SignalVarContainer != null && (currentDBSignal.m_SignalVarContainer["Manip"] != null ||
                            currentDBSignal.m_SignalVarContainer["Cnt"] != null ||
                            currentDBSignal.m_SignalVarContainer["Tgl"] != null ||
                            currentDBSignal.m_SignalVarContainer["Par"] != null ||
                            currentDBSignal.m_SignalVarContainer["Err"] != null ||
-                           currentDBSignal.m_SignalVarContainer["DynVal"] != null)
+                           currentDBSignal.m_SignalVarContainer["DynVal"] != null))
                     {
                         if (anzahlvar > 0)
                         {
