@@ -38,11 +38,20 @@ namespace BusManagerWrapper.Tests
 
                 object thread = Thread(controller.Text, DsBusManagerWrapperDefines.UnFilteredBMWFilterID);
                 string csv = host.File_("rows.csv");
+                ToolStripMenuItem save = (ToolStripMenuItem)Host.Get(thread, "toolStripMenuSave");
                 Host.OnFileDialog(csv);
-                ((ToolStripMenuItem)Host.Get(thread, "toolStripMenuSave")).PerformClick();
+                save.PerformClick();
                 string[] lines = File.ReadAllLines(csv);
                 Assert.Equal(Header, lines[0]);
                 Assert.Equal(new[] { "512", "1000" }, lines.Skip(1).Select(l => l.Split(',')[0]));
+                // Saved again over that file, on a system whose decimal separator is a comma: the file holds the same rows once.
+                System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+                try { Host.OnFileDialog(csv); save.PerformClick(); }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+                Assert.Equal(lines, File.ReadAllLines(csv));
+                Assert.Single(Host.MessageBoxes);   // the question to replace the file
+                Host.MessageBoxes.Clear();
 
                 // Closed and opened again, the window is empty until the file is loaded.
                 Assert.True(host.Wrapper.OnCloseBusMonitorWindow(host.Views.OpenViews.Single().Key));

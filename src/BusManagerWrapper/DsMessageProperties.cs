@@ -345,9 +345,8 @@ namespace BusManagerWrapper
 		}
 		#region setUICUltureInfo
 		/// <summary>
-		/// Matches any culture name that contains "de" or "en". Other cultures leave
-		/// m_customNumberInfo null, so time values are then formatted and parsed with the current
-		/// culture.
+		/// Matches any culture name that contains "de" or "en". Other cultures get the same "."
+		/// number format for time values, and their UI culture is left as it is.
 		/// </summary>
 		private void SetUICultureInfo()
 		{
@@ -372,6 +371,12 @@ namespace BusManagerWrapper
 				m_customCultureInfo = new CultureInfo("en-US");
 				m_customCultureInfo.NumberFormat = m_customNumberInfo;
 				System.Threading.Thread.CurrentThread.CurrentUICulture = m_customCultureInfo;
+			}
+			else
+			{
+				m_customNumberInfo = new NumberFormatInfo();
+				m_customNumberInfo.NumberDecimalSeparator = ".";
+				m_customNumberInfo.NumberGroupSeparator = "";
 			}
 		}
 		#endregion
@@ -757,7 +762,7 @@ namespace BusManagerWrapper
 		}
 		/// <summary>
 		/// On return false, the caller's reader is replaced by a new one at the file start. The old
-		/// reader is not closed here.
+		/// reader is closed here.
 		/// </summary>
 		private bool CheckFileHeaders(ref System.IO.StreamReader sReader, string sFileName)
 		{
@@ -771,6 +776,7 @@ namespace BusManagerWrapper
 				}
 				else
 				{
+					sReader.Close();
 					sReader = null;
 					sReader = new System.IO.StreamReader(sFileName);
 					sReader.BaseStream.Position = 0;
