@@ -21,6 +21,11 @@ namespace BusManagerWrapper
         public ushort GetUniqueID()
         {
             ushort i = 0;
+            m_ui16UniqueNoCount++;
+            if (0 == m_ui16UniqueNoCount)
+            {
+                m_ui16UniqueNoCount = UNIQUENO_MIN_VALUE;
+            }
 
             while (m_DSUniqueIDs.ContainsKey(m_ui16UniqueNoCount))
             {
@@ -36,9 +41,7 @@ namespace BusManagerWrapper
                 }
                 i++;
             }
-            // The ID returned is counter+1, not the free value the loop found. That ID is not
-            // checked against the map, and at 65535 the increment wraps to 0.
-            m_ui16UniqueNoCount++;
+            // The ID returned is the free value the loop found.
             m_DSUniqueIDs[m_ui16UniqueNoCount] = m_ui16UniqueNoCount;
             return m_ui16UniqueNoCount;
         }
