@@ -223,9 +223,9 @@ namespace BusManagerWrapper
             long ErrorNum = 0;
 
             // Unlike the one-argument overload, this creates the error with no dialog buttons;
-            // ErrorText is not passed on.
+            // ErrorText is passed on as the first parameter.
             DsBusManagerWrapper.m_ErrorModuleSupporter.CreateError(ErrorID,
-                                                                    null, null,
+                                                                    ErrorText, null,
                                                                     ErrorModuleSupporter.DSERRBMW_DialogEnum.e_DSERRBMW_None,
                                                                     ref ErrorNum);
 
@@ -234,7 +234,7 @@ namespace BusManagerWrapper
 
             //To Create the log in ExceptionLog folder.
             DsBusManagerWrapper.m_ErrorModuleSupporter.CreateLog(ErrorID,
-                                                                    null, null,
+                                                                    ErrorText, null,
                                                                     ErrorModuleSupporter.DSERRBMW_DialogEnum.e_DSERRBMW_None,
                                                                     ref ErrorNum);
         }
