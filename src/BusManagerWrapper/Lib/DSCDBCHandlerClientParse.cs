@@ -385,11 +385,10 @@ namespace BusManagerWrapper.Lib
                 {
                     if ( dDefaultValDouble != 0 )
                     {
-                        // dDefaultValDouble.ToString() uses the current culture, unlike the
-                        // invariant-culture conversions used for signal values. The decimal
-                        // separator can therefore vary with the system settings.
-                        m_dSCDBC_HandlerXML.WriteChildElement(m_xmlNodeGenData,"GenVar",bstrAttrName,"num",dDefaultValDouble.ToString());
-                        m_dSCDBC_HandlerXML.WriteGeneralDataElement(bstrAttrName,"num",dDefaultValDouble.ToString());
+                        // The value is converted with the invariant culture, like the signal
+                        // values, so the decimal separator does not depend on the system settings.
+                        m_dSCDBC_HandlerXML.WriteChildElement(m_xmlNodeGenData,"GenVar",bstrAttrName,"num",Convert.ToString(dDefaultValDouble, System.Globalization.CultureInfo.InvariantCulture));
+                        m_dSCDBC_HandlerXML.WriteGeneralDataElement(bstrAttrName,"num",Convert.ToString(dDefaultValDouble, System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -407,7 +406,7 @@ namespace BusManagerWrapper.Lib
                     }
                     else if ( lDBC_VarType == 1 )
                     {
-                        strIniVal = dDefaultValDouble.ToString();
+                        strIniVal = Convert.ToString(dDefaultValDouble, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     m_dSCDBC_HandlerSgn.SetIniVal(lMessageID.ToString(), bstrSignalName,strIniVal);
                     m_dSCDBC_HandlerXML.WriteInitValue(lMessageID, bstrSignalName, strIniVal);
