@@ -360,12 +360,12 @@ namespace BusManagerWrapper.Lib
                 arrMessageConfigs[6] = new DSMessageConfigParameter();
                 arrMessageConfigs[6].m_sParamName = "DelayT";
                 arrMessageConfigs[6].m_sParamType = "num";
-                arrMessageConfigs[6].m_sParamValue = idFormat.ToString();
+                arrMessageConfigs[6].m_sParamValue = "0";
 
                 arrMessageConfigs[7] = new DSMessageConfigParameter();
                 arrMessageConfigs[7].m_sParamName = "BTime";
                 arrMessageConfigs[7].m_sParamType = "num";
-                arrMessageConfigs[7].m_sParamValue = idFormat.ToString();
+                arrMessageConfigs[7].m_sParamValue = "0";
 
                 arrMessageConfigs[8] = new DSMessageConfigParameter();
                 arrMessageConfigs[8].m_sParamName = "UTime";
@@ -572,8 +572,8 @@ namespace BusManagerWrapper.Lib
                 oDataList[i].m_ECUVar = new DSMessageConfigParameter();
 				oDataList[i].m_sECUName = arrNodeNames[i];
 				oDataList[i].m_ECUVar.m_sParamName = "Adr";
-				oDataList[i].m_ECUVar.m_sParamValue = "str";  
-				oDataList[i].m_ECUVar.m_sParamType = "0x0";   
+				oDataList[i].m_ECUVar.m_sParamValue = "0x0";  
+				oDataList[i].m_ECUVar.m_sParamType = "str";   
 			}
 
 			oNewContainer.ECUList = oDataList;
