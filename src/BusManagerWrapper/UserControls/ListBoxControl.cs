@@ -28,6 +28,8 @@ namespace BusManagerWrapper.UserControls
         public ListBoxControl()
         {
             InitializeComponent();
+            m_lstLeftListBoxItems = new List<cItem>();
+            m_lstRightListBoxItems = new List<cItem>();
         }
         #endregion
 
@@ -1672,11 +1674,15 @@ namespace BusManagerWrapper.UserControls
 
             ListBox.SelectedObjectCollection DisplayNames = LeftListBox.SelectedItems;
             ListBox.SelectedIndexCollection iIndices = LeftListBox.SelectedIndices;
-            for (int j = 0; j < LeftListBox.SelectedItems.Count; j++)
+            int selectedCount = LeftListBox.SelectedItems.Count;
+            for (int j = 0; j < selectedCount; j++)
             {
                 bool blnDisplayed = false;
-                string txt = DisplayNames[j].ToString();
-                int itemIndex = iIndices[j];
+                // In move mode each pass removes the first selected row, so the next one moves
+                // into slot zero.
+                int slot = m_bDeleteOriginal ? 0 : j;
+                string txt = DisplayNames[slot].ToString();
+                int itemIndex = iIndices[slot];
                 if (!m_bDeleteOriginal)
                 {
                     // Copy mode: an entry is skipped when the right list already holds one with
@@ -1795,10 +1801,8 @@ namespace BusManagerWrapper.UserControls
 
         private void ListBoxControl_Load(object sender, EventArgs e)
         {
-            // Both item lists are created only on Load. Calling Add, the clear methods or
-            // AddToRightListBox before the control loads throws NullReferenceException.
-            m_lstLeftListBoxItems = new List<cItem>();
-            m_lstRightListBoxItems = new List<cItem>();
+            // Both item lists are created in the constructor, so they can be filled before the
+            // control loads.
             btnRemove.Enabled = false;//false
             btnRemoveAll.Enabled = false; //false
             // Sets the button captions again with their access keys, replacing any text given at
@@ -1823,14 +1827,16 @@ namespace BusManagerWrapper.UserControls
             ListBox.SelectedObjectCollection DisplayNames = RightListBox.SelectedItems;
             ListBox.SelectedIndexCollection iIndices = RightListBox.SelectedIndices;
             int firstSelected = 0;
-            // DisplayNames is read live and shrinks as rows are removed, so this loop can stop
-            // before every selected row has been handled.
-            for (int i = 0; i < DisplayNames.Count; i++)
+            // The selection is copied first, because removing rows and moving the highlight both
+            // change the live selection collections.
+            int[] selectedIndices = new int[iIndices.Count];
+            iIndices.CopyTo(selectedIndices, 0);
+            for (int i = 0; i < selectedIndices.Length; i++)
             {
-                // Always reads slot zero: each pass removes the first selected row, and the
-                // selection collections are live, so the next selected row moves into slot zero.
-                string txt = DisplayNames[firstSelected].ToString();
-                int itemIndex = iIndices[firstSelected]; 
+                // The copied indices are ascending and each earlier pass removed one row above,
+                // so the current position is the copied index less the passes already made.
+                int itemIndex = selectedIndices[i] - i;
+                string txt = RightListBox.Items[itemIndex].ToString();
                 if (!m_bDeleteOriginal)
                 {
 
@@ -2051,12 +2057,15 @@ namespace BusManagerWrapper.UserControls
         /// </summary>
         private void RightListBox_DragDrop(object sender, DragEventArgs e)
         {
+            if (m_bRightDragActive) return;
             ListBox.SelectedObjectCollection DisplayNames = LeftListBox.SelectedItems;
             ListBox.SelectedIndexCollection iIndices = LeftListBox.SelectedIndices;
-            for (int j = 0; j < LeftListBox.SelectedItems.Count; j++)
+            int selectedCount = LeftListBox.SelectedItems.Count;
+            for (int j = 0; j < selectedCount; j++)
             {
-                string txt = DisplayNames[j].ToString();
-                int itemIndex = iIndices[j];
+                int slot = m_bDeleteOriginal ? 0 : j;
+                string txt = DisplayNames[slot].ToString();
+                int itemIndex = iIndices[slot];
                 bool blnDisplayed = false;
                 if (!m_bDeleteOriginal)
                 {
@@ -2138,7 +2147,7 @@ namespace BusManagerWrapper.UserControls
                 btnAddAll.Enabled = false; //false
             }
 
-            else if (RightListBox.Items.Count == LeftListBox.Items.Count)
+            else if (!m_bDeleteOriginal && RightListBox.Items.Count == LeftListBox.Items.Count)
             {
                 btnAdd.Enabled = false;//false
                 btnAddAll.Enabled = false; //false
@@ -2182,6 +2191,7 @@ namespace BusManagerWrapper.UserControls
 
         Point screenOffset;
         private int indexOfItemUnderMouseToDrag;
+        private bool m_bRightDragActive;
 
         private void LeftListBox_QueryContinueDrag(object sender, QueryContinueDragEventArgs e)
         {
@@ -2189,10 +2199,20 @@ namespace BusManagerWrapper.UserControls
 
         private void RightListBox_MouseDown(object sender, MouseEventArgs e)
         {
-            // Always drags the last row of the right list, whatever row was pressed.
-            int itemIndex = RightListBox.Items.Count-1;
+            // Drags the row under the pointer; the right list's own drop handler ignores it.
+            int itemIndex = RightListBox.IndexFromPoint(e.X, e.Y);
             if ( itemIndex > -1)
-                RightListBox.DoDragDrop(RightListBox.Items[itemIndex], DragDropEffects.Move);
+            {
+                m_bRightDragActive = true;
+                try
+                {
+                    RightListBox.DoDragDrop(RightListBox.Items[itemIndex], DragDropEffects.Move);
+                }
+                finally
+                {
+                    m_bRightDragActive = false;
+                }
+            }
         }
 
         private void RightListBox_QueryContinueDrag(object sender, QueryContinueDragEventArgs e)
