@@ -78,7 +78,7 @@ namespace BusManagerWrapper
 		{
 			// Accepts "a", "Can_1" and "a__b"; rejects "", "_a", "a_", spaces and non-ASCII
 			// letters.
-			Regex objAlphaNumericPattern = new Regex("^[a-zA-Z0-9]+([_a-zA-Z0-9]*[a-zA-Z0-9]){0,}$");
+			Regex objAlphaNumericPattern = new Regex("^[a-zA-Z0-9]([_a-zA-Z0-9]*[a-zA-Z0-9])?$");
 			// A null argument makes IsMatch throw ArgumentNullException rather than return false.
 			if(!objAlphaNumericPattern.IsMatch(strToCheck))
 			{
