@@ -292,6 +292,7 @@ namespace BusManagerWrapper
             isFileValid = IsFileValid();
             if (isFileValid && isFormControlsValid != false && BackgroundWorker.IsBusy != true)
             {
+                _DoNext = true;
                 // The selected item is the variation index text; Convert.ToInt32 turns a null
                 // selection into 0.
                 ConfigureMessageManager.configueManagerInstance.SelectedVariationIndex = Convert.ToInt32(cmbxVariationIndex.SelectedItem);
@@ -561,8 +562,8 @@ namespace BusManagerWrapper
         #region Parse Events
 
         /// <summary>
-        /// Parse errors are logged and swallowed, so RunWorkerCompleted always records the file as
-        /// parsed.
+        /// Parse errors are logged and swallowed; only a parse that completes sets a result, so
+        /// RunWorkerCompleted records the file as parsed only then.
         /// </summary>
         private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -571,6 +572,7 @@ namespace BusManagerWrapper
                 // The parser receives this page so it can call SetProgress and ShowStatusMessage.
                 DsCDBCHandlerClientParse dsDBCParse = new DsCDBCHandlerClientParse(m_sFileDialogFilePath, this);
                 dsDBCParse.Parse(BackgroundWorker);
+                e.Result = true;
             }
             catch (Exception ex)
             {
@@ -586,9 +588,10 @@ namespace BusManagerWrapper
 
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Marks the path as parsed even after a failed parse, so a later DoNext skips parsing
-            // this path.
-            ConfigureMessageManager.configueManagerInstance.SetFileParseStatus(m_sFileDialogFilePath, true);
+            // Marks the path as parsed only when the parse completed, so a later DoNext skips
+            // parsing this path.
+            if (e.Error == null && e.Result != null)
+                ConfigureMessageManager.configueManagerInstance.SetFileParseStatus(m_sFileDialogFilePath, true);
         }
 
         #endregion Parse Events
