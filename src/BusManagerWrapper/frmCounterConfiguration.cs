@@ -267,7 +267,7 @@ namespace BusManagerWrapper
         {
             foreach (DataGridViewRow row in dGViewCounterConfig.Rows)
             {
-                if (row == null)
+                if (row == null || row.IsNewRow)
                     continue;
 
                 string sSignalName = row.Cells[1].Value.ToString().Trim();
