@@ -195,11 +195,16 @@ namespace BusManagerWrapper
                 // the delete reports. A negative position means it is not inserted again.
                 ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_Settings.
                 m_Messages.DeleteRTIMessage(dsRTIMessage, out index);
-                GetGridData(ref dsUpdatedRTIMessage);  
-
-                if (index >= 0)
+                try
                 {
-                    ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_Settings.m_Messages.InsertMessage(dsUpdatedRTIMessage, index);
+                    GetGridData(ref dsUpdatedRTIMessage);
+                }
+                finally
+                {
+                    if (index >= 0)
+                    {
+                        ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_Settings.m_Messages.InsertMessage(dsUpdatedRTIMessage, index);
+                    }
                 }
             }
 
