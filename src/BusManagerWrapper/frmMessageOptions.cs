@@ -681,8 +681,8 @@ namespace BusManagerWrapper
                 {
                     DSRTIGenericVariableTemplate simpleVariable = new DSRTIGenericVariableTemplate();
                     // For delay the internal name "Delay" differs from the TRC name "_DelayTime".
-                    // The ConfigureTXMessage branch looks the variable up and deletes it by
-                    // "DelayTime", so the two flows do not use the same key.
+                    // The ConfigureTXMessage branch also creates and deletes it by "Delay", so the
+                    // two flows use the same key.
                     simpleVariable.m_svariableName = "Delay"; ;
                     simpleVariable.m_sDisplayName = "DelayTime"; ;
                     simpleVariable.m_sTRCVarName = "_" + "DelayTime";
@@ -826,9 +826,9 @@ namespace BusManagerWrapper
                         DSMessageConfigParameter MsgConfigParam = new DSMessageConfigParameter();
                         MsgConfigParam.m_sParamName = "Tout";
                         MsgConfigParam.m_sParamType = "num";
-                        MsgConfigParam.m_sParamValue = "";
-                        // Unlike the wizard branch, a missing timeout parameter is created with an
-                        // empty value rather than the text the user entered.
+                        MsgConfigParam.m_sParamValue = txtbxTimeOut.Text.Trim();
+                        // As in the wizard branch, a missing timeout parameter is created with the
+                        // text the user entered.
                         ConfigureMessageManager.configueManagerInstance.SelectedConfigureTXMessage.AddMessageConfigParams(MsgConfigParam);
                     }
                     //TRC variable update
@@ -856,7 +856,7 @@ namespace BusManagerWrapper
                     {
                         ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.
                                 m_Settings.m_Messages[ConfigureMessageManager.configueManagerInstance.SelectedConfigureTXMessage.m_sMsgName].
-                                m_TXSettings.m_GenericContainer.DeleteTXVar("DelayTime");
+                                m_TXSettings.m_GenericContainer.DeleteTXVar("Delay");
                     }
                     else
                     {
