@@ -337,7 +337,10 @@ namespace BusManagerWrapper
                         row.Cells[2].Value = m_arrParity[0];
                         // Needs a list with at least one signal. Each row starts with the first
                         // one.
-                        row.Cells[3].Value = arrSignalList[0];
+                        if (arrSignalList != null)
+                        {
+                            row.Cells[3].Value = arrSignalList[0];
+                        }
                         
                         rowCount++;
                     }
@@ -441,7 +444,7 @@ namespace BusManagerWrapper
                             rtiMsg.m_Signals[sSignalName].m_TRCContainer.m_SignalTXSettings.m_GenericContainer.AddSgnTXNVar(numericVar);
                         }
                     }
-                    else if (!Convert.ToBoolean(row.Cells[0].Value))
+                    else if (!row.IsNewRow && !Convert.ToBoolean(row.Cells[0].Value))
                     {
                         string sSignalName = Convert.ToString(row.Cells[1].Value.ToString()).Trim();
                         rtiMsg.m_Signals[sSignalName].m_TRCContainer.m_SignalTXSettings.m_GenericContainer.DeleteSgnTXVar("Par");
@@ -477,7 +480,7 @@ namespace BusManagerWrapper
             // Runs only when something is selected in the list box and Tag holds a row.
             if ((lstBoxSignal.SelectedItems.Count > 0)
                 && (lstBoxSignal.Tag != null)
-                && (Convert.ToInt32(lstBoxSignal.Tag) <= Convert.ToInt32(dataGridView1.Rows.Count + 1)))
+                && (Convert.ToInt32(lstBoxSignal.Tag) < Convert.ToInt32(dataGridView1.Rows.Count)))
             {
                 // The row's combo then gets the joined string as its only option and its value.
                 List<string> strSignal = GetSelectedItemString();
