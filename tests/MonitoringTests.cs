@@ -137,6 +137,7 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal(new[] { "0x200" }, filtered.Items.Select(i => i.Text));
                 // The global window names each row's controller in its last column.
                 Assert.Equal(new[] { "0x200 CAN1", "0x300 CAN2", "0x3E8 CAN1" }, global.Items.Select(i => i.Text + " " + Cells(i).Last()));
+                Assert.True(host.Wrapper.OnStopBusMonitoring(EInitiator.CONTROLDESKUSER));
             }
         }
 
@@ -178,6 +179,7 @@ namespace BusManagerWrapper.Tests
                 viewForm.ClientSize = new System.Drawing.Size(500, 300);
                 Application.DoEvents();
                 Assert.Equal(new System.Drawing.Size(500, 300), view.Size);
+                Assert.True(host.Wrapper.OnStopBusMonitoring(EInitiator.CONTROLDESKUSER));
             }
         }
     }
