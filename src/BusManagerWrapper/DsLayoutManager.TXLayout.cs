@@ -53,14 +53,12 @@ namespace BusManagerWrapper
             short extra_linegap = 0;
             short[] column_width = new short[] { 50, 60, 50, 250, 100, 120, 150, 120, 40, 90, 120 };
 
-            DSRTISignal[] els = message.m_Signals.SignalList;
-            string snd = message.m_J1939Settings.m_sSource;
-            string res = message.m_J1939Settings.m_sDest;
+            DSRTISignal[] signals = message.m_Signals.SignalList;
             string layoutname = MAKRO;
-            string role = m_BusManagerWrapper.GetCurrentSDFFilePath();
+            string sdfFilePath = m_BusManagerWrapper.GetCurrentSDFFilePath();
             // The .lay file goes next to the current SDF file. The substring keeps the trailing
             // backslash.
-            string FileDirectory = role.Substring(0, 1 + role.LastIndexOf("\\"));
+            string FileDirectory = sdfFilePath.Substring(0, 1 + sdfFilePath.LastIndexOf("\\"));
             string layoutFullFilePath = FileDirectory + layoutname + ".lay";
             InstAutoAssembly.Layouts layouts = this.instrumentation.Layouts;
 
@@ -114,7 +112,7 @@ namespace BusManagerWrapper
 				// Button width is estimated as 8 pixels per character plus padding. Example:
 				// "Enable" (6 chars) gives 6 * 8 + 20 = 68.
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_A", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_A", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -123,7 +121,7 @@ namespace BusManagerWrapper
 				enableName = mainblock.m_Settings.m_GlobalSettings.m_GenericContainer["EnTx"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)mainblock.m_Settings.m_GlobalSettings.m_GenericContainer["EnTx"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_B", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_B", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -134,7 +132,7 @@ namespace BusManagerWrapper
 				enableDisplayName = ((DSRTIGlobalEnableSettings)mainblock.m_Settings.m_ECUSettings[ecuName].m_GenericContainer["En"]).m_sDisplayName;
 				// The ECU enable button gets 30 instead of 20 as padding.
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 30);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_C", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_C", enableDisplayName, 8, false);
 				xposition += (short)(iButtonSize);
 			}
 
@@ -143,7 +141,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["En"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["En"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_D", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_D", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 		
@@ -152,7 +150,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["Cyclic"].m_sFQVariableName;
 				enableDisplayName = "Cyclic";
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_E", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_E", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -161,7 +159,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["CCp"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CCp"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_F", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_F", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -170,7 +168,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["CCa"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CCa"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_G", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_G", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -179,7 +177,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["CS"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CS"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_H", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_H", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 			}
 
@@ -195,7 +193,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["CRCSw"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CRCSw"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_I", enableDisplayName, 8, false);
+				add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Enable_I", enableDisplayName, 8, false);
 				xposition += iButtonSize;
 				if (message.m_TXSettings.m_GenericContainer["CRCAlg"] != null)
 				{
@@ -227,7 +225,7 @@ namespace BusManagerWrapper
 				if (message.m_TXSettings.m_GenericContainer["CRCAlg"] != null)
 				{
 					sw_config = message.m_TXSettings.m_GenericContainer["CRCAlg"].m_sFQVariableName;
-					add_selectionbox(Inst, lay, role, sw_config, layoutname, xposition, yh, 120, lineheight, Instrumentcolor, "CRCalgorithm", hList, hList2);
+					add_selectionbox(Inst, lay, sdfFilePath, sw_config, layoutname, xposition, yh, 120, lineheight, Instrumentcolor, "CRCalgorithm", hList, hList2);
 					xposition += (short)(120);
 					yh += (short)(35);
 				}
@@ -240,11 +238,11 @@ namespace BusManagerWrapper
 					// from the CRC controls.
 					add_statictext(Inst, lay, 10, yh, iButtonSize, lineheight, Instrumentcolor, "Timeline", enableDisplayName, 10);
 					xposition = (short)(iButtonSize + 10);
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "_dyn_countdown", "", true, 0.0, 10.0, 1.0, 1);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "_dyn_countdown", "", true, 0.0, 10.0, 1.0, 1);
 					// CRCDyAlg is read without a null check whenever CRCDyCnt exists.
 					enableName = message.m_TXSettings.m_GenericContainer["CRCDyAlg"].m_sFQVariableName;
 					xposition += 85;
-					add_selectionbox(Inst, lay, role, enableName, layoutname, xposition, yh, 120, lineheight, Instrumentcolor, "_dyn_algorithm", hList, hList2);
+					add_selectionbox(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 120, lineheight, Instrumentcolor, "_dyn_algorithm", hList, hList2);
 					yh += (short)(35);
 				}
 			}
@@ -260,9 +258,9 @@ namespace BusManagerWrapper
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "Timeline", "Cycle time: ", 10);
 				xposition += 90;
 				if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CycleTime"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["CycleTime"]).m_instrumentType.ToUpper() == "INPUT"))
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Cycletime", "sec", true, (double)0, (double)10, (double)0.01, 2);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Cycletime", "sec", true, (double)0, (double)10, (double)0.01, 2);
 				else
-					add_display(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Cycletime", "sec", (double)0, (double)10, (double)0.001, 2);
+					add_display(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Cycletime", "sec", (double)0, (double)10, (double)0.001, 2);
 				xposition += 80;
 			}
 
@@ -272,9 +270,9 @@ namespace BusManagerWrapper
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "Timeline", "Delay time: ", 10);
 				xposition += 90;
 				if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["Delay"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["Delay"]).m_instrumentType.ToUpper() == "INPUT"))
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Delaytime", "sec", true, (double)0, (double)10, (double)0.01, 2);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Delaytime", "sec", true, (double)0, (double)10, (double)0.01, 2);
 				else
-					add_display(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Delaytime", "sec", (double)0, (double)10, (double)0.001, 2);
+					add_display(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Delaytime", "sec", (double)0, (double)10, (double)0.001, 2);
 				xposition += 80;
 			}
             
@@ -283,7 +281,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["Kout"].m_sFQVariableName;
 				enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["Kout"]).m_sDisplayName;
 				iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-				add_pushbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Kickout", enableDisplayName);
+				add_pushbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Kickout", enableDisplayName);
 				xposition += iButtonSize;
 			}
             
@@ -292,7 +290,7 @@ namespace BusManagerWrapper
 				enableName = message.m_TXSettings.m_GenericContainer["Tout"].m_sFQVariableName;
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "Timeline", "Timeout : ", 10);
 				xposition += 90;
-				add_intnumericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Timeout", "sec", true, 0.0, 100000, 0.01, 1);
+				add_intnumericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, LayoutNr + "_Timeout", "sec", true, 0.0, 100000, 0.01, 1);
 				xposition += 80;
 			}
 
@@ -311,25 +309,25 @@ namespace BusManagerWrapper
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "BaseUpdateTimeB", "Base time: ", 10);
 				xposition += 90;
 				if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType.ToUpper() == "INPUT"))
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeBIn", "sec", true, (double)0, (double)10, (double)0.01, 2);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeBIn", "sec", true, (double)0, (double)10, (double)0.01, 2);
 				else
-					add_display(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeBIn", "sec", (double)0, (double)10, (double)0.001, 2);
+					add_display(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeBIn", "sec", (double)0, (double)10, (double)0.001, 2);
 				xposition += 80;
 				enableName = message.m_TXSettings.m_GenericContainer["UTime"].m_sFQVariableName;
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "BaseUpdateTimeU", "Update time: ", 10);
 				xposition += 90;
 				if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType.ToUpper() == "INPUT"))
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeUIn", "sec", true, (double)0, (double)10, (double)0.01, 2);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeUIn", "sec", true, (double)0, (double)10, (double)0.01, 2);
 				else
-					add_display(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeUIn", "sec", (double)0, (double)10, (double)0.001, 2);
+					add_display(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeUIn", "sec", (double)0, (double)10, (double)0.001, 2);
 				xposition += 80;
 				enableName = message.m_TXSettings.m_GenericContainer["UTimeNum"].m_sFQVariableName;
 				add_statictext(Inst, lay, xposition, yh, 90, lineheight, Instrumentcolor, "BaseUpdateTimeN", "Update num: ", 10);
 				xposition += 90;
 				if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["BTime"]).m_instrumentType.ToUpper() == "INPUT"))
-					add_numericinput(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeNIn", "", true, (double)0, (double)255, (double)1, 2);
+					add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeNIn", "", true, (double)0, (double)255, (double)1, 2);
 				else
-					add_display(Inst, lay, role, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeNIn", "", (double)0, (double)10, (double)0.001, 2);
+					add_display(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, 80, lineheight, Instrumentcolor, "BaseUpdateTimeNIn", "", (double)0, (double)10, (double)0.001, 2);
 				xposition += 80;
 			}
             
@@ -349,26 +347,26 @@ namespace BusManagerWrapper
 						enableName = message.m_TXSettings.m_GenericContainer["AdjustPrioSw"].m_sFQVariableName;
 						enableDisplayName = "Message Prio:";
 						iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-						add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Check_H_Prio", enableDisplayName, 8, false);
+						add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Check_H_Prio", enableDisplayName, 8, false);
 						yh += lineheight;
 
 						add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_PRIO_H", "Message Prio: ", 10);
 						enableName = message.m_TXSettings.m_GenericContainer["AdjustPrio"].m_sFQVariableName;
-						add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", false, 0, 2048, 1, 1);
+						add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", false, 0, 2048, 1, 1);
 						yh += lineheight;
 					}
 					else if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["AdjustPrio"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["AdjustPrio"]).m_instrumentType.ToUpper() == "INPORT"))
 					{
 						add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_PRIO_H", "Message Prio: ", 10);
 						enableName = message.m_TXSettings.m_GenericContainer["AdjustPrio"].m_sFQVariableName;
-						add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", 0, 2048, 1, 1);
+						add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", 0, 2048, 1, 1);
 						yh += lineheight;
 					}
 					else if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["AdjustPrio"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["AdjustPrio"]).m_instrumentType.ToUpper() == "TRC"))
 					{
 						add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_PRIO_H", "Message Prio: ", 10);
 						enableName = message.m_TXSettings.m_GenericContainer["AdjustPrio"].m_sFQVariableName;
-						add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", false, 0, 2048, 1, 1);
+						add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PRIO", "", false, 0, 2048, 1, 1);
 						yh += lineheight;
 					}
 				}
@@ -382,7 +380,7 @@ namespace BusManagerWrapper
 							enableName = message.m_TXSettings.m_GenericContainer["IDSwitch"].m_sFQVariableName;
 							enableDisplayName = "Message Header:";
 							iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-							add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Check_H", enableDisplayName, 8, false);
+							add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_Check_H", enableDisplayName, 8, false);
 							yh += lineheight;
 						}
 
@@ -390,7 +388,7 @@ namespace BusManagerWrapper
                         if (message.m_TXSettings.m_GenericContainer["DPPF"] != null)
                         {
                             enableName = message.m_TXSettings.m_GenericContainer["DPPF"].m_sFQVariableName;
-                            add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
+                            add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
                             yh += lineheight;
                         }
 
@@ -404,11 +402,11 @@ namespace BusManagerWrapper
 								// editable PS input.
 								if (message.m_J1939Settings.m_sPDU == "2")
 								{
-									add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
+									add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
 								}
 								else
 								{
-									add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", false, 0, 2048, 1, 1);
+									add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", false, 0, 2048, 1, 1);
 								}
 								yh += lineheight;
 							}
@@ -418,7 +416,7 @@ namespace BusManagerWrapper
 						if (message.m_TXSettings.m_GenericContainer["SA"] != null)
 						{
 							enableName = message.m_TXSettings.m_GenericContainer["SA"].m_sFQVariableName;
-							add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", false, 0, 2048, 1, 1);
+							add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", false, 0, 2048, 1, 1);
 							yh += (short)(lineheight + 10);
                     	}
 					}
@@ -431,7 +429,7 @@ namespace BusManagerWrapper
 							yh += lineheight;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_DPPF_H", "Message DPPF: ", 10);
 							enableName = message.m_RXSettings.m_GenericContainer["DPPF"].m_sFQVariableName;
-							add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
+							add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
 						}
 
 						if (message.m_RXSettings.m_GenericContainer["PS"] != null)
@@ -439,7 +437,7 @@ namespace BusManagerWrapper
 							yh += lineheight;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_PS_H", "Message PS: ", 10);
 							enableName = message.m_RXSettings.m_GenericContainer["PS"].m_sFQVariableName;
-							add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
+							add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
 						}
 
 						if (message.m_RXSettings.m_GenericContainer["SA"] != null)
@@ -447,7 +445,7 @@ namespace BusManagerWrapper
 							yh += lineheight;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_SA_H", "Message SA: ", 10);
 							enableName = message.m_RXSettings.m_GenericContainer["SA"].m_sFQVariableName;
-							add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", 0, 2048, 1, 1);
+							add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", 0, 2048, 1, 1);
 						}
 						yh += (short)(lineheight + 10);
 					}
@@ -459,7 +457,7 @@ namespace BusManagerWrapper
 							yh += lineheight;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_DPPF_H", "Message DPPF: ", 10);
 							enableName = message.m_TXSettings.m_GenericContainer["DPPF"].m_sFQVariableName;
-							add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
+							add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DPPF", "", 0, 2048, 1, 1);
 						}
 						if (message.m_TXSettings.m_GenericContainer["PS"] != null)
 						{
@@ -470,11 +468,11 @@ namespace BusManagerWrapper
 							{
 								if (message.m_J1939Settings.m_sPDU == "2")
 								{
-									add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
+									add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", 0, 2048, 1, 1);
 								}
 								else
 								{
-									add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", false, 0, 2048, 1, 1);
+									add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_PS", "", false, 0, 2048, 1, 1);
 								}
 							}
 						}
@@ -484,7 +482,7 @@ namespace BusManagerWrapper
 							yh += lineheight;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, LayoutNr + "_SA_H", "Message SA: ", 10);
 							enableName = message.m_TXSettings.m_GenericContainer["SA"].m_sFQVariableName;
-							add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", false, 0, 2048, 1, 1);
+							add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_SA", "", false, 0, 2048, 1, 1);
 						}
 						yh += (short)(lineheight + 10);
 					}
@@ -500,7 +498,7 @@ namespace BusManagerWrapper
 						{
 							enableName = message.m_RXSettings.m_GenericContainer["StdID"].m_sFQVariableName;
 							add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, "TimelineA", "Message ID: ", 10);
-							add_iddisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", 0, 2048, 1, 1);
+							add_iddisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", 0, 2048, 1, 1);
 							xposition += 220;
                             primcounter = 1;
 						}
@@ -509,7 +507,7 @@ namespace BusManagerWrapper
 					{
 						enableName = message.m_TXSettings.m_GenericContainer["ID"].m_sFQVariableName;
 						add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, "TimelineA", "Message ID: ", 10);
-						add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", false, 0, 2048, 1, 1);
+						add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", false, 0, 2048, 1, 1);
 						xposition += 220;
                         primcounter = 1;
 					}
@@ -520,11 +518,11 @@ namespace BusManagerWrapper
 							enableName = message.m_TXSettings.m_GenericContainer["IDSwitch"].m_sFQVariableName;
 							enableDisplayName = "Message ID:";
 							iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-							add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_ID_H", enableDisplayName, 8, false);
+							add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_ID_H", enableDisplayName, 8, false);
                             primcounter = 1;
 						}
 						enableName = message.m_TXSettings.m_GenericContainer["ID"].m_sFQVariableName;
-						add_idinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", false, 0, 2048, 1, 1);
+						add_idinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_ID", "", false, 0, 2048, 1, 1);
 						xposition += 220;
                         primcounter = 1;
 					}
@@ -552,7 +550,7 @@ namespace BusManagerWrapper
 					{
 						enableName = message.m_RXSettings.m_GenericContainer["Len"].m_sFQVariableName;
 						add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, "TimelineB", "Length: ", 10);
-						add_display(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_MsgLen", "", 1, 8, 1, 1);
+						add_display(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_MsgLen", "", 1, 8, 1, 1);
 						xposition += 220;
                         primcounter = 1;
 					}
@@ -561,7 +559,7 @@ namespace BusManagerWrapper
 				{
 					enableName = message.m_TXSettings.m_GenericContainer["MsgLen"].m_sFQVariableName;
 					add_statictext(Inst, lay, xposition, yh, 110, lineheight, Instrumentcolor, "Timeline", "Length: ", 10);
-                    add_numericinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_MsgLen", "", false, 1, 8, 1, 1);
+                    add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_MsgLen", "", false, 1, 8, 1, 1);
 					xposition += 220;
                     primcounter = 1;
 				}
@@ -571,12 +569,12 @@ namespace BusManagerWrapper
 				// MsgLenDynCd is read without a null check whenever MsgLenDynVal exists.
 				enableName = message.m_TXSettings.m_GenericContainer["MsgLenDynCd"].m_sFQVariableName;
 				add_statictext(Inst, lay, (short)(xposition + 10), yh, 100, lineheight, Instrumentcolor, "TimelineBC", "Countdown: ", 10);
-				add_numericinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DyMsgLenCountdown", "", false, 0, 200000, 1, 1);
+				add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DyMsgLenCountdown", "", false, 0, 200000, 1, 1);
 				primcounter = 1;
 				
 				enableName = message.m_TXSettings.m_GenericContainer["MsgLenDynVal"].m_sFQVariableName;
 				add_statictext(Inst, lay, (short)(xposition + 230), yh, 100, lineheight, Instrumentcolor, "TimelineBl", "Dyn. Length: ", 10);
-				add_numericinput(Inst, lay, role, enableName, layoutname, (short)(xposition + 330), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DyMsgLenValue", "", false, 1, 8, 1, 1);
+				add_numericinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + 330), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DyMsgLenValue", "", false, 1, 8, 1, 1);
 				xposition += 220;
 			}
 
@@ -600,7 +598,7 @@ namespace BusManagerWrapper
                     enableName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_EditRawDataSettings.m_Switch).m_sFQVariableName;
                     enableDisplayName = ((DSRTIGlobalEnableSettings)message.m_TXSettings.m_EditRawDataSettings.m_Switch).m_sDisplayName;
                     iButtonSize = (short)(enableDisplayName.Length * 8 + 20);
-                    add_checkbutton(Inst, lay, role, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_RAWSwitch", enableDisplayName, 8, false);
+                    add_checkbutton(Inst, lay, sdfFilePath, enableName, layoutname, xposition, yh, iButtonSize, lineheight, Instrumentcolor, LayoutNr + "_RAWSwitch", enableDisplayName, 8, false);
                     yh = (short)(yh + lineheight + 5);
                 }
 
@@ -611,7 +609,7 @@ namespace BusManagerWrapper
                     for (byteCnt = 0; byteCnt < message.m_iLen; byteCnt++)
                     {
                         enableName = message.m_TXSettings.m_EditRawDataSettings.m_RawDataSettings.ByteMap[byteCnt].m_sFQVariableName;
-                        add_byteinput(Inst, lay, role, enableName, layoutname, (short)(xposition + byteCnt * 60), yh, 60, 40, Instrumentcolor, LayoutNr + "_RAW" + byteCnt, "Byte " + byteCnt, 0, 255, 1);
+                        add_byteinput(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + byteCnt * 60), yh, 60, 40, Instrumentcolor, LayoutNr + "_RAW" + byteCnt, "Byte " + byteCnt, 0, 255, 1);
                     }
                     yh += 45;
                 }
@@ -624,7 +622,7 @@ namespace BusManagerWrapper
                 for (byteCnt = 0; byteCnt < message.m_iLen; byteCnt++)
                 {
                     enableName = message.m_RXSettings.m_RawDataSettings.m_RawDataTRCSettings.ByteMap[byteCnt].m_sFQVariableName;
-                    add_bytedisplay(Inst, lay, role, enableName, layoutname, (short)(xposition + byteCnt * 60), yh, 60, 40, Instrumentcolor, LayoutNr + "_Raw" + byteCnt, "Byte " + byteCnt, 0, 255, 1);
+                    add_bytedisplay(Inst, lay, sdfFilePath, enableName, layoutname, (short)(xposition + byteCnt * 60), yh, 60, 40, Instrumentcolor, LayoutNr + "_Raw" + byteCnt, "Byte " + byteCnt, 0, 255, 1);
                 }
 
                 // byteCnt equals m_iLen after the loop, so this is the right edge of the byte row.
@@ -654,7 +652,7 @@ namespace BusManagerWrapper
 					}
 					receiver = message.m_TXSettings.m_GenericContainer["VarsSw"].m_sFQVariableName;
 					add_statictext(Inst, lay, xposition, yh, 180, lineheight, Instrumentcolor, "VariationsTxt", "Message variations: ", 10);
-                    add_message(Inst, lay, role, receiver, layoutname, (short)(xposition + 180), yh, column_width[3], lineheight, Instrumentcolor, "messagevariation", hList, hList2);
+                    add_message(Inst, lay, sdfFilePath, receiver, layoutname, (short)(xposition + 180), yh, column_width[3], lineheight, Instrumentcolor, "messagevariation", hList, hList2);
 					yh = (short)(yh + lineheight + 10);
 				}
 				else if ((((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["VarsSw"]).m_instrumentType != null) && (((DSRTIGlobalEnableSettings)message.m_TXSettings.m_GenericContainer["VarsSw"]).m_instrumentType.ToUpper() == "DISPLAY"))
@@ -670,7 +668,7 @@ namespace BusManagerWrapper
 					}
 					sw_config = message.m_TXSettings.m_GenericContainer["VarsSw"].m_sFQVariableName;
 					add_statictext(Inst, lay, xposition, yh, 180, lineheight, Instrumentcolor, "VariationsTxt", "Message variations: ", 10);
-					add_selectionbox(Inst, lay, role, sw_config, layoutname, (short)(xposition + 180), yh, column_width[3], lineheight, Instrumentcolor, "messagevarsource", hList, hList2);
+					add_selectionbox(Inst, lay, sdfFilePath, sw_config, layoutname, (short)(xposition + 180), yh, column_width[3], lineheight, Instrumentcolor, "messagevarsource", hList, hList2);
 					yh = (short)(yh + lineheight + 10);
 				}
 			}
@@ -679,20 +677,20 @@ namespace BusManagerWrapper
 			{
 				add_statictext(Inst, lay, gap, yh, 110, lineheight, Instrumentcolor, "Timeline", "RX time: ", 10);
 				enableName = message.m_RXSettings.m_GenericContainer["Time"].m_sFQVariableName;
-				add_display(Inst, lay, role, enableName, layoutname, (short)(gap + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_Time", "sec", 0, 1000, (double)0.001, 1);
+				add_display(Inst, lay, sdfFilePath, enableName, layoutname, (short)(gap + 110), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_Time", "sec", 0, 1000, (double)0.001, 1);
             }
 			if (message.m_RXSettings.m_GenericContainer["DeltaTime"] != null)
 			{
 				add_statictext(Inst, lay, (short)(gap + 230), yh, 110, lineheight, Instrumentcolor, "Timeline", "RX delta time: ", 10);
 				enableName = message.m_RXSettings.m_GenericContainer["DeltaTime"].m_sFQVariableName;
-				add_display(Inst, lay, role, enableName, layoutname, (short)(gap + 340), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DTime", "sec", 0, 10, (double)0.001, 1);
+				add_display(Inst, lay, sdfFilePath, enableName, layoutname, (short)(gap + 340), yh, 120, lineheight, Instrumentcolor, LayoutNr + "_DTime", "sec", 0, 10, (double)0.001, 1);
 			}
             
 			yh = (short)(yh + 35);
 
 			int maxsignals = 0;
 			int byteNr = 0;
-			maxsignals = els.GetLength(0);
+			maxsignals = signals.GetLength(0);
 
             int col_gateway = 0;
             int col_const = 0;
@@ -709,12 +707,12 @@ namespace BusManagerWrapper
                 bActiveRAWData = true;
             }
             // CHECK SIGNALS AND COLLECT THE NEEDED COLUMNS
-            foreach (DSRTISignal son in els)
+            foreach (DSRTISignal signal in signals)
             {
                 // A signal without database info aborts the whole layout before anything per
                 // signal is drawn. This is skipped only for free raw messages, where rows are raw
                 // bytes.
-                if (false == bActiveRAWData && son.m_DBSignal == null)
+                if (false == bActiveRAWData && signal.m_DBSignal == null)
                 {
                     m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR, null, null,
                         ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DLG_OK, ref nError);
@@ -722,38 +720,38 @@ namespace BusManagerWrapper
                     m_ErrorModuleSupporter.DisplayLastError(nError, true, ref sUserResponse2);
                     return false;
                 }
-                if (son.m_SignalVarContainer != null)
+                if (signal.m_SignalVarContainer != null)
                 {
-                    if (son.m_SignalVarContainer["Manip"] != null ||
-                        son.m_SignalVarContainer["Cnt"] != null ||
-                        son.m_SignalVarContainer["Tgl"] != null ||
-                        son.m_SignalVarContainer["Par"] != null ||
-                        son.m_SignalVarContainer["Err"] != null ||
-                        son.m_SignalVarContainer["DynVal"] != null)
+                    if (signal.m_SignalVarContainer["Manip"] != null ||
+                        signal.m_SignalVarContainer["Cnt"] != null ||
+                        signal.m_SignalVarContainer["Tgl"] != null ||
+                        signal.m_SignalVarContainer["Par"] != null ||
+                        signal.m_SignalVarContainer["Err"] != null ||
+                        signal.m_SignalVarContainer["DynVal"] != null)
                     {
                         col_source = 1;
                     }
                     // A Constant column is also needed for plain signals without an IN entry,
                     // since their value can only be set as a constant.
-                    if (son.m_SignalVarContainer["Manip"] != null ||
-                        son.m_SignalVarContainer["Cnt"] != null ||
-                        son.m_SignalVarContainer["Tgl"] != null ||
-                        son.m_SignalVarContainer["Par"] != null ||
-                        son.m_SignalVarContainer["Err"] != null ||
-                        son.m_SignalVarContainer["DynVal"] != null ||
-                        son.m_SignalVarContainer["IN"] == null)
+                    if (signal.m_SignalVarContainer["Manip"] != null ||
+                        signal.m_SignalVarContainer["Cnt"] != null ||
+                        signal.m_SignalVarContainer["Tgl"] != null ||
+                        signal.m_SignalVarContainer["Par"] != null ||
+                        signal.m_SignalVarContainer["Err"] != null ||
+                        signal.m_SignalVarContainer["DynVal"] != null ||
+                        signal.m_SignalVarContainer["IN"] == null)
                     {
                         col_const = 1;
                     }
-                    if (son.m_SignalVarContainer["GW"] != null)
+                    if (signal.m_SignalVarContainer["GW"] != null)
                     {
                         col_gateway = 1;
                     }
-                    if (son.m_SignalVarContainer["Err"] != null)
+                    if (signal.m_SignalVarContainer["Err"] != null)
                     {
                         col_error = 1;
                     }
-                    if (son.m_SignalVarContainer["DynVal"] != null)
+                    if (signal.m_SignalVarContainer["DynVal"] != null)
                     {
                         col_dynvalue = 1;
                     }
@@ -792,27 +790,27 @@ namespace BusManagerWrapper
             double offs = 0.0;
 		    double fac  = 0.0;
 
-			if (els != null && els.Length > 0)
+			if (signals != null && signals.Length > 0)
 			{
 				// offs and fac keep their last assigned values across signals. A signal without
 				// Offs or Fac is tested with the previous signal's value, and fac starts at 0.0,
 				// so the first signal without Fac never qualifies.
-				foreach(DSRTISignal shot in els)
+				foreach(DSRTISignal signal in signals)
 				{
-					if (shot != null && shot.m_DBSignal != null)
+					if (signal != null && signal.m_DBSignal != null)
 					{
-						if (shot.m_DBSignal["Offs"] != null)
+						if (signal.m_DBSignal["Offs"] != null)
 						{
-							offs = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Offs"]).m_sParamValue, provider2);
+							offs = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Offs"]).m_sParamValue, provider2);
 						}
-						if (shot.m_DBSignal["Fac"] != null)
+						if (signal.m_DBSignal["Fac"] != null)
 						{
-							fac = Convert.ToDouble(((DSMessageConfigParameter)shot.m_DBSignal["Fac"]).m_sParamValue, provider2);
+							fac = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Fac"]).m_sParamValue, provider2);
 						}
 						// This must use the same unscaled test as the per-signal rows. Otherwise
 						// the extra Constant and Signal Value headlines would not line up with the
 						// extra columns those rows reserve.
-						if (true != bActiveRAWData && (offs == 0.0 && fac == 1.0) && shot.m_DBSignal.m_VNPContainer != null && shot.m_DBSignal.m_VNPContainer.VNPList.Length > 0)
+						if (true != bActiveRAWData && (offs == 0.0 && fac == 1.0) && signal.m_DBSignal.m_VNPContainer != null && signal.m_DBSignal.m_VNPContainer.VNPList.Length > 0)
 						{
 							havetoadd = true;
 							break;
@@ -882,10 +880,10 @@ namespace BusManagerWrapper
 			// stay unique within the layout.
 			for (int cnt = 0; cnt < maxsignals; cnt++)
 			{
-				DSRTISignal son = els[cnt];
+				DSRTISignal signal = signals[cnt];
 				// The same check is repeated here, so the loop below can dereference m_DBSignal
 				// freely when not in raw mode.
-				if (false == bActiveRAWData && son.m_DBSignal == null)
+				if (false == bActiveRAWData && signal.m_DBSignal == null)
 				{
 					m_ErrorModuleSupporter.CreateError((long)DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR, null, null,
 						ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DLG_OK, ref nError);
@@ -896,7 +894,7 @@ namespace BusManagerWrapper
                 
 				xposition = gap;
 				string idtemp = LayoutNr + "_" + cnt;
-				enableName = son.m_sName;
+				enableName = signal.m_sName;
 				int len;
 				int absminimum;
 				double absolutMinValue;
@@ -925,16 +923,16 @@ namespace BusManagerWrapper
                     // The database parameters are parsed with the en-US format where given, so a
                     // decimal point parses the same on any system culture. Len uses the current
                     // culture, and a missing key throws, which ends the method with false.
-                    len = Convert.ToInt32(((DSMessageConfigParameter)son.m_DBSignal["Len"]).m_sParamValue);
-                    double realbitstart = son.m_DBSignal.m_iStartBit;
-                    absolutMinValue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["absMin"]).m_sParamValue, provider2);
-                    absolutMaxValue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["absMax"]).m_sParamValue, provider2);
-                    absminimum = Convert.ToInt32(((DSMessageConfigParameter)son.m_DBSignal["ModeVal"]).m_sParamValue);
-                    minvalue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Min"]).m_sParamValue, provider2);
-                    maxvalue = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Max"]).m_sParamValue, provider2);
-                    steprange = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Fac"]).m_sParamValue, provider2);
-                    unit = ((DSMessageConfigParameter)son.m_DBSignal["Unit"]).m_sParamValue;
-                    offset = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Offs"]).m_sParamValue, provider2);
+                    len = Convert.ToInt32(((DSMessageConfigParameter)signal.m_DBSignal["Len"]).m_sParamValue);
+                    double realbitstart = signal.m_DBSignal.m_iStartBit;
+                    absolutMinValue = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["absMin"]).m_sParamValue, provider2);
+                    absolutMaxValue = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["absMax"]).m_sParamValue, provider2);
+                    absminimum = Convert.ToInt32(((DSMessageConfigParameter)signal.m_DBSignal["ModeVal"]).m_sParamValue);
+                    minvalue = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Min"]).m_sParamValue, provider2);
+                    maxvalue = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Max"]).m_sParamValue, provider2);
+                    steprange = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Fac"]).m_sParamValue, provider2);
+                    unit = ((DSMessageConfigParameter)signal.m_DBSignal["Unit"]).m_sParamValue;
+                    offset = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Offs"]).m_sParamValue, provider2);
                 }
                 
                 int result = 0;
@@ -942,47 +940,47 @@ namespace BusManagerWrapper
 
 				// In raw mode the Const trace path is read regardless of ModeVal. In database mode
 				// it is read only when the signal has a ModeVal parameter.
-				if (bActiveRAWData || null != son.m_DBSignal["ModeVal"])
+				if (bActiveRAWData || null != signal.m_DBSignal["ModeVal"])
 				{
-                    if (son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null)
+                    if (signal.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null)
                     {
-						strTemp = son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
+						strTemp = signal.m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
 					}
 				}
 
-				if (false == bActiveRAWData && (null != son.m_DBSignal["Fac"]))
+				if (false == bActiveRAWData && (null != signal.m_DBSignal["Fac"]))
 				{
-                    factor = Convert.ToDouble(((DSMessageConfigParameter)son.m_DBSignal["Fac"]).m_sParamValue, provider2);
+                    factor = Convert.ToDouble(((DSMessageConfigParameter)signal.m_DBSignal["Fac"]).m_sParamValue, provider2);
 				}
 
 				// These trace paths are cleared for each signal, so a row never binds to a
 				// previous signal's variable.
 				receiver = anfrage = dyn_value = const_comment = sw_config = sw_constant = "";
-				if (son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null)
+				if (signal.m_TRCContainer.m_SignalRXSettings.m_Container["Const"] != null)
 				{
-					receiver = son.m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
+					receiver = signal.m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
 				}
-				if (son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Const"] != null)
+				if (signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Const"] != null)
 				{
-					anfrage = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Const"].s_FQTracePath;
+					anfrage = signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Const"].s_FQTracePath;
 				}
-				if (son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynVal"] != null)
+				if (signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynVal"] != null)
 				{
-					dyn_value = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynVal"].s_FQTracePath;
+					dyn_value = signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynVal"].s_FQTracePath;
 				}
-				if (son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynValCntd"] != null)
+				if (signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynValCntd"] != null)
 				{
-					const_comment = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynValCntd"].s_FQTracePath;
+					const_comment = signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["DynValCntd"].s_FQTracePath;
 				}
-				if (son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Sw"] != null)
+				if (signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Sw"] != null)
 				{
-					sw_config = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Sw"].s_FQTracePath;
+					sw_config = signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["Sw"].s_FQTracePath;
 				}
-				if (son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["GW"] != null)
+				if (signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["GW"] != null)
 				{
-					sw_constant = son.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["GW"].s_FQTracePath;
+					sw_constant = signal.m_TRCContainer.m_SignalTXSettings.m_GenericContainer["GW"].s_FQTracePath;
 				}
-				if (son.m_SignalVarContainer != null && son.m_SignalVarContainer["GW"] != null)
+				if (signal.m_SignalVarContainer != null && signal.m_SignalVarContainer["GW"] != null)
 				{
 					result = 1;
 				}
@@ -993,11 +991,11 @@ namespace BusManagerWrapper
 				// (factor 1, offset 0), because the pair values are raw values. A container with
 				// an empty list sets useMessage, so a message instrument with empty lists is used
 				// instead.
-				if (true != bActiveRAWData && factor == 1.0 && offset == 0.0 && son.m_DBSignal.m_VNPContainer != null)
+				if (true != bActiveRAWData && factor == 1.0 && offset == 0.0 && signal.m_DBSignal.m_VNPContainer != null)
 				{
-					if (son.m_DBSignal.m_VNPContainer.VNPList.Length > 0)
+					if (signal.m_DBSignal.m_VNPContainer.VNPList.Length > 0)
 					{
-						foreach (DSSignalValueNamePair const_son in son.m_DBSignal.m_VNPContainer.VNPList)
+						foreach (DSSignalValueNamePair const_son in signal.m_DBSignal.m_VNPContainer.VNPList)
 						{
 							nn.Add(Convert.ToDouble(const_son.m_sAttVal));
 							xmlnn.Add(const_son.m_sAttName);
@@ -1014,11 +1012,11 @@ namespace BusManagerWrapper
 				// mode signal. Raw rows and signals with ModeVal -1 get a plain label. All other
 				// signals get a multistate LED bound to the mode signal's constant, so the name
 				// lights up with the active mode.
-				if (son.m_SignalVarContainer != null && son.m_SignalVarContainer["CRC"] != null)
+				if (signal.m_SignalVarContainer != null && signal.m_SignalVarContainer["CRC"] != null)
 				{
                     add_statictext(Inst, lay, xposition, yh, column_width[3], lineheight, Crcinstcolor, idtemp + "sigalname", enableName, 10);
 				}
-				else if (message.m_DBMessage != null && message.m_DBMessage["ModeSignal"] != null && son.m_sName == message.m_DBMessage["ModeSignal"].m_sParamValue)
+				else if (message.m_DBMessage != null && message.m_DBMessage["ModeSignal"] != null && signal.m_sName == message.m_DBMessage["ModeSignal"].m_sParamValue)
 				{
 					add_statictext(Inst, lay, xposition, yh, column_width[3], lineheight, Modecolor, idtemp + "sigalname", enableName, 10);
 				}
@@ -1036,7 +1034,7 @@ namespace BusManagerWrapper
 					if (null != mode_signal && null != message.m_Signals[mode_signal] && null != message.m_Signals[mode_signal].m_TRCContainer && null != message.m_Signals[mode_signal].m_TRCContainer.m_SignalRXSettings && null != message.m_Signals[mode_signal].m_TRCContainer.m_SignalRXSettings.m_Container && null != message.m_Signals[mode_signal].m_TRCContainer.m_SignalRXSettings.m_Container["Const"])
 					{
 						strTemp = message.m_Signals[mode_signal].m_TRCContainer.m_SignalRXSettings.m_Container["Const"].s_FQTracePath;
-						add_multistateled(Inst, lay, role, strTemp, layoutname, xposition, yh, column_width[3], lineheight, Instrumentcolor, idtemp, absminimum, 3, enableName);
+						add_multistateled(Inst, lay, sdfFilePath, strTemp, layoutname, xposition, yh, column_width[3], lineheight, Instrumentcolor, idtemp, absminimum, 3, enableName);
 					}
 				}
 				xposition += (short)(column_width[3]);
@@ -1045,15 +1043,15 @@ namespace BusManagerWrapper
 				int use_const = 0;
 				// GlobalVariableList length gates the source selector. With no global variables no
 				// source box is drawn, although the column is still reserved.
-				byteNr = son.m_SignalVarContainer != null ? son.m_SignalVarContainer.GlobalVariableList.GetLength(0) : 0;
+				byteNr = signal.m_SignalVarContainer != null ? signal.m_SignalVarContainer.GlobalVariableList.GetLength(0) : 0;
 				
-				if (son.m_SignalVarContainer != null && (son.m_SignalVarContainer["Manip"] != null ||
-					son.m_SignalVarContainer["Cnt"] != null ||
-					son.m_SignalVarContainer["Tgl"] != null ||
-					son.m_SignalVarContainer["Par"] !=null ||
-					son.m_SignalVarContainer["Err"] !=null ||
-					son.m_SignalVarContainer["DynVal"] !=null||
-					son.m_SignalVarContainer["IN"] == null))
+				if (signal.m_SignalVarContainer != null && (signal.m_SignalVarContainer["Manip"] != null ||
+					signal.m_SignalVarContainer["Cnt"] != null ||
+					signal.m_SignalVarContainer["Tgl"] != null ||
+					signal.m_SignalVarContainer["Par"] !=null ||
+					signal.m_SignalVarContainer["Err"] !=null ||
+					signal.m_SignalVarContainer["DynVal"] !=null||
+					signal.m_SignalVarContainer["IN"] == null))
 				{
                     use_const = 1;
 				}
@@ -1064,12 +1062,12 @@ namespace BusManagerWrapper
                 
 				ArrayList optlist = new ArrayList();
 				ArrayList nnls = new ArrayList();
-				if (son.m_SignalVarContainer != null && (son.m_SignalVarContainer["Manip"] != null ||
-					son.m_SignalVarContainer["Cnt"] != null ||
-					son.m_SignalVarContainer["Tgl"] != null ||
-					son.m_SignalVarContainer["Par"] !=null ||
-					son.m_SignalVarContainer["Err"] !=null ||
-					son.m_SignalVarContainer["DynVal"] != null))
+				if (signal.m_SignalVarContainer != null && (signal.m_SignalVarContainer["Manip"] != null ||
+					signal.m_SignalVarContainer["Cnt"] != null ||
+					signal.m_SignalVarContainer["Tgl"] != null ||
+					signal.m_SignalVarContainer["Par"] !=null ||
+					signal.m_SignalVarContainer["Err"] !=null ||
+					signal.m_SignalVarContainer["DynVal"] != null))
 				{
 
 					// The numbers are the source codes written to the Sw variable: 0 input or
@@ -1079,9 +1077,9 @@ namespace BusManagerWrapper
 					if (byteNr > 0)
 					{
 						bool addSource = false;
-						if (son.m_SignalVarContainer["IN"] != null)
+						if (signal.m_SignalVarContainer["IN"] != null)
 						{
-							if (son.m_SignalVarContainer["GW"] != null)
+							if (signal.m_SignalVarContainer["GW"] != null)
 							{
 								optlist.Add("Input/Gateway");
 							}
@@ -1092,7 +1090,7 @@ namespace BusManagerWrapper
 							nnls.Add((double)0.0);
 							addSource = true;
 						}
-                        else if (son.m_SignalVarContainer["GW"] != null)
+                        else if (signal.m_SignalVarContainer["GW"] != null)
                         {
                             optlist.Add("Constant/Gateway");
                             nnls.Add((double)0.0);
@@ -1100,7 +1098,7 @@ namespace BusManagerWrapper
                         }
 						optlist.Add("Constant");
 						nnls.Add((double)1.0);
-						if (son.m_SignalVarContainer["Cnt"] != null)
+						if (signal.m_SignalVarContainer["Cnt"] != null)
 						{
 							optlist.Add("Counter");
 							optlist.Add("Increment Counter");
@@ -1108,13 +1106,13 @@ namespace BusManagerWrapper
 							nnls.Add((double)3.0);
 							addSource = true;
 						}
-						if (son.m_SignalVarContainer["Tgl"] != null)
+						if (signal.m_SignalVarContainer["Tgl"] != null)
 						{
 							optlist.Add("Toggle");
 							nnls.Add((double)4.0);
 							addSource = true;
 						}
-						if (son.m_SignalVarContainer["Par"] != null)
+						if (signal.m_SignalVarContainer["Par"] != null)
 						{
 							optlist.Add("Parity");
 							optlist.Add("Invers Parity");
@@ -1122,17 +1120,17 @@ namespace BusManagerWrapper
 							nnls.Add((double)6.0);
 							addSource = true;
 						}
-						if (son.m_SignalVarContainer["Err"] != null)
+						if (signal.m_SignalVarContainer["Err"] != null)
 						{
 							optlist.Add("Error");
 							nnls.Add((double)7.0);
 							addSource = true;
 						}
-                        if (son.m_SignalVarContainer["DynVal"] != null)
+                        if (signal.m_SignalVarContainer["DynVal"] != null)
                         {
 							optlist.Add("DynValue");
 							nnls.Add((double)8.0);
-							if (son.m_SignalVarContainer["Cnt"] != null)
+							if (signal.m_SignalVarContainer["Cnt"] != null)
 							{
 								optlist.Add("DynValueConst");
 								nnls.Add((double)9.0);
@@ -1143,15 +1141,15 @@ namespace BusManagerWrapper
 						// true only when another choice exists.
 						if (addSource)
 						{
-							add_selectionbox(Inst, lay, role, sw_config, layoutname, xposition, yh, column_width[5], lineheight, Instrumentcolor, idtemp + "source", optlist, nnls);
+							add_selectionbox(Inst, lay, sdfFilePath, sw_config, layoutname, xposition, yh, column_width[5], lineheight, Instrumentcolor, idtemp + "source", optlist, nnls);
 						}
 					}
 
-					if (son.m_SignalVarContainer["Err"] != null)
+					if (signal.m_SignalVarContainer["Err"] != null)
 					{
 						use_err = 1;
 					}
-					if (son.m_SignalVarContainer["DynVal"] != null)
+					if (signal.m_SignalVarContainer["DynVal"] != null)
 					{
 						use_manip = 1;
 					}
@@ -1195,7 +1193,7 @@ namespace BusManagerWrapper
 					// moved xposition.
 					if (!useMessage && nn.Count > 0)
 					{
-						add_selectionbox(Inst, lay, role, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "selectionbox", xmlnn, nn);
+						add_selectionbox(Inst, lay, sdfFilePath, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "selectionbox", xmlnn, nn);
 					}
 					if (havetoadd)
 					{
@@ -1203,15 +1201,15 @@ namespace BusManagerWrapper
 					}
 					if (useMessage)
 					{
-						add_selectionbox(Inst, lay, role, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "selectionbox", xmlnn, nn);
+						add_selectionbox(Inst, lay, sdfFilePath, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "selectionbox", xmlnn, nn);
 					}
 					else if (len == 1)
 					{
-						add_checkbutton(Inst, lay, role, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "constant", unit, 8, false);
+						add_checkbutton(Inst, lay, sdfFilePath, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "constant", unit, 8, false);
 					}
 					else
 					{
-						add_numericinput(Inst, lay, role, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "constant", unit, true, minvalue, maxvalue, steprange, limitMode);
+						add_numericinput(Inst, lay, sdfFilePath, anfrage, layoutname, xposition, yh, column_width[4], lineheight, Instrumentcolor, idtemp + "constant", unit, true, minvalue, maxvalue, steprange, limitMode);
 					}
 				}
 				else if (havetoadd)
@@ -1225,28 +1223,28 @@ namespace BusManagerWrapper
 
 				if (useMessage)
 				{
-					add_message(Inst, lay, role, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "message", xmlnn, nn);
+					add_message(Inst, lay, sdfFilePath, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "message", xmlnn, nn);
 				}
 				else
 				{
-					add_display(Inst, lay, role, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "display", unit, minvalue, maxvalue, steprange, limitMode);
+					add_display(Inst, lay, sdfFilePath, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "display", unit, minvalue, maxvalue, steprange, limitMode);
 				}
                 xposition += Convert.ToInt16(column_width[6] + 50);
 				if (havetoadd)
 				{
 					if (nn.Count > 0)
 					{
-						add_message(Inst, lay, role, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "message", xmlnn, nn);
+						add_message(Inst, lay, sdfFilePath, receiver, layoutname, xposition, yh, Convert.ToInt16(column_width[6] + 50), lineheight, Instrumentcolor, idtemp + "message", xmlnn, nn);
 					}
 					xposition += Convert.ToInt16(column_width[6]);
 				}
 				if (result == 1)
 				{
 					// 0x100 is passed to the radio button as given.
-					add_radiobutton(Inst, lay, role, sw_constant, layoutname, xposition, yh, column_width[7], lineheight, Instrumentcolor, idtemp + "gateway", 0X100);
+					add_radiobutton(Inst, lay, sdfFilePath, sw_constant, layoutname, xposition, yh, column_width[7], lineheight, Instrumentcolor, idtemp + "gateway", 0X100);
                     if (col_gatewaysource == 1)
                     {
-                        add_selectionbox(Inst, lay, role, sw_config, layoutname, (short)(xposition + column_width[7]), yh, column_width[5], lineheight, Instrumentcolor, idtemp + "sourcegw", optlist, nnls);
+                        add_selectionbox(Inst, lay, sdfFilePath, sw_config, layoutname, (short)(xposition + column_width[7]), yh, column_width[5], lineheight, Instrumentcolor, idtemp + "sourcegw", optlist, nnls);
                     }
                 }
                 if (col_gateway == 1)
@@ -1262,9 +1260,9 @@ namespace BusManagerWrapper
 					// The Err value is parsed with the en-US format and any number style. Text
 					// that does not parse falls back to LED state 0.
 					int ml_var = 0;
-					if (son.m_SignalVarContainer["Err"] != null)
+					if (signal.m_SignalVarContainer["Err"] != null)
 					{
-						string errValue = son.m_SignalVarContainer["Err"].m_sVal;
+						string errValue = signal.m_SignalVarContainer["Err"].m_sVal;
 						Double err_temp;
 						if (Double.TryParse(errValue, System.Globalization.NumberStyles.Any, provider2, out err_temp))
 						{
@@ -1275,7 +1273,7 @@ namespace BusManagerWrapper
 							ml_var = 0;
 						}
 					}
-					add_multistateled(Inst, lay, role, receiver, layoutname, xposition, yh, column_width[8], lineheight, Instrumentcolor, idtemp + "errorLED", ml_var, 0, "");
+					add_multistateled(Inst, lay, sdfFilePath, receiver, layoutname, xposition, yh, column_width[8], lineheight, Instrumentcolor, idtemp + "errorLED", ml_var, 0, "");
 					xposition += column_width[8];
 				}
 				if (col_error == 1 && use_err == 0)
@@ -1284,14 +1282,14 @@ namespace BusManagerWrapper
 				}
 				if (use_manip == 1)
 				{
-					add_intnumericinput(Inst, lay, role, const_comment, layoutname, xposition, yh, column_width[9], lineheight, Instrumentcolor, idtemp + "timeout", "_", false, 0, 100000, 1, 1);
+					add_intnumericinput(Inst, lay, sdfFilePath, const_comment, layoutname, xposition, yh, column_width[9], lineheight, Instrumentcolor, idtemp + "timeout", "_", false, 0, 100000, 1, 1);
 					xposition += column_width[9];
                     double rawtest;
                     // Upper bound for the dynamic value is the largest raw value of the signal
                     // scaled by its factor. Example: len 8 and factor 0.5 give (2^8 - 1) * 0.5 =
                     // 127.5. No offset is added, so the bound assumes the range starts at zero.
                     rawtest = (Math.Pow(2, len) - 1) * steprange;
-                    add_numericinput(Inst, lay, role, dyn_value, layoutname, xposition, yh, column_width[10], lineheight, Instrumentcolor, idtemp + "errorval", unit, true, 0, rawtest, steprange, 1);
+                    add_numericinput(Inst, lay, sdfFilePath, dyn_value, layoutname, xposition, yh, column_width[10], lineheight, Instrumentcolor, idtemp + "errorval", unit, true, 0, rawtest, steprange, 1);
                     xposition += column_width[10];
 				}
 
@@ -1315,7 +1313,7 @@ namespace BusManagerWrapper
 			// The headline is drawn last because its width depends on tmpMaxWidth, which is known
 			// only after every row is placed. With no CEn entry it is bound to an empty variable
 			// name.
-			add_multistateled(Inst, lay, role, strTemp, layoutname, gap, gap2, (short)(tmpMaxWidth - gap), lineheight, Instrumentcolor, "Headline", active_headline, 2, headline);
+			add_multistateled(Inst, lay, sdfFilePath, strTemp, layoutname, gap, gap2, (short)(tmpMaxWidth - gap), lineheight, Instrumentcolor, "Headline", active_headline, 2, headline);
 
             short maxlayoutheight, maxlayoutwidth;
 			// The window is padded past the content. Past 900 wide or 700 high it is capped, and
