@@ -160,7 +160,7 @@ namespace BusManagerWrapper
             // keep their previous state.
             if (ModelSupportsMonitoring)
             {
-                if (CanReplay.ReplayManager.instance.IsRunning(nodCurrentNode.Text, Convert.ToString(0)))
+                if (CanReplay.ReplayManager.instance.IsRunning(nodCurrentNode.Text, Convert.ToString(DsBusManagerWrapperDefines.UnFilteredBMWFilterID)))
                 {
                     m_mnuController.Items[3].Enabled = false;
                     m_mnuController.Items[4].Enabled = false;

@@ -1434,7 +1434,7 @@ namespace BusManagerWrapper
                     if (!isFreeRawMsg && signal.m_DBSignal == null)
                     {
                         m_ErrorModuleSupporter.CreateError((System.Int64)BusManagerWrapper.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
-                            null, null, (ErrorModuleSupporter.DSERRBMW_DialogEnum)ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
+                            null, null, ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
                             ref lngError);
 
                         m_ErrorModuleSupporter.DisplayLastError(lngError, true, ref enUserMode);
@@ -1751,7 +1751,7 @@ namespace BusManagerWrapper
                     if (!isFreeRawMsg && currentDBSignal.m_DBSignal == null)
                     {
                         m_ErrorModuleSupporter.CreateError((System.Int64)BusManagerWrapper.DSErrorConstants.IDS_LAYOUTINFOMISSING_ERROR,
-                        null, null, (ErrorModuleSupporter.DSERRBMW_DialogEnum)ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
+                        null, null, ErrorModuleSupporter.DSERRBMW_DialogEnum.DSERRBMW_DIALOG_ANSI,
                         ref lngError);
 
                         m_ErrorModuleSupporter.DisplayLastError(lngError, true, ref enUserModeDummy);

@@ -43,7 +43,7 @@ namespace BusManagerWrapper
 		{
             ErrorModuleSupporter.DSERRBMW_UserEnum sUserResponse = default(ErrorModuleSupporter.DSERRBMW_UserEnum);
             ErrorModuleSupporter.DSERRBMW_UserEnum sUserResponse2 = default(ErrorModuleSupporter.DSERRBMW_UserEnum);
-            long nError = (long)0;
+            long nError = 0;
 
             try
             {
@@ -1334,8 +1334,8 @@ namespace BusManagerWrapper
 			
 			lay.Height = (int)maxlayoutheight;
 			lay.Width = (int)maxlayoutwidth;
-			lay.Left = (int)0;
-			lay.Top = (int)0;
+			lay.Left = 0;
+			lay.Top = 0;
             InstAutoAssembly.Document doc = (InstAutoAssembly.Document)lay;
 
 			// Marks the layout document as temporary.

@@ -33,7 +33,7 @@ namespace BusManagerWrapper
                 // Wraps to 1 instead of 0 so that 0 stays reserved as the failure result.
                 if (65535 == m_ui16UniqueNoCount)
                 {
-                    m_ui16UniqueNoCount = 1;//not using 0
+                    m_ui16UniqueNoCount = UNIQUENO_MIN_VALUE;//not using 0
                 }
                 if (i == 65535)
                 {
@@ -61,7 +61,7 @@ namespace BusManagerWrapper
         {
             m_DSUniqueIDs.Clear();
             // Reset to the minimum, so numbering restarts exactly as it does after construction.
-            m_ui16UniqueNoCount = 1;
+            m_ui16UniqueNoCount = UNIQUENO_MIN_VALUE;
             return true;
         }
 

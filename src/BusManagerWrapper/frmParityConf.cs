@@ -469,7 +469,7 @@ namespace BusManagerWrapper
             lstBoxSignal.SendToBack();
             // Parks Tag past the last row index. The selection is cleared just before, so the next
             // update only runs after a cell click has set a real row.
-            lstBoxSignal.Tag = Convert.ToInt32(dataGridView1.Rows.Count + 1);
+            lstBoxSignal.Tag = dataGridView1.Rows.Count + 1;
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace BusManagerWrapper
             // Runs only when something is selected in the list box and Tag holds a row.
             if ((lstBoxSignal.SelectedItems.Count > 0)
                 && (lstBoxSignal.Tag != null)
-                && (Convert.ToInt32(lstBoxSignal.Tag) < Convert.ToInt32(dataGridView1.Rows.Count)))
+                && (Convert.ToInt32(lstBoxSignal.Tag) < dataGridView1.Rows.Count))
             {
                 // The row's combo then gets the joined string as its only option and its value.
                 List<string> strSignal = GetSelectedItemString();
