@@ -1824,9 +1824,7 @@ namespace BusManagerWrapper.UserControls
             if (RightListBox.SelectedItems.Count == 0)
                 return;
 
-            ListBox.SelectedObjectCollection DisplayNames = RightListBox.SelectedItems;
             ListBox.SelectedIndexCollection iIndices = RightListBox.SelectedIndices;
-            int firstSelected = 0;
             // The selection is copied first, because removing rows and moving the highlight both
             // change the live selection collections.
             int[] selectedIndices = new int[iIndices.Count];
