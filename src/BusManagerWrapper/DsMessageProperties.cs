@@ -345,18 +345,18 @@ namespace BusManagerWrapper
 		}
 		#region setUICUltureInfo
 		/// <summary>
-		/// Matches any culture name that contains "de" or "en". Other cultures get the same "."
-		/// number format for time values, and their UI culture is left as it is.
+		/// Every culture gets the "." number format for time values. A culture name that contains
+		/// "de" or "en" also sets the UI culture; other cultures leave it as it is.
 		/// </summary>
 		private void SetUICultureInfo()
 		{
+			m_customNumberInfo = new NumberFormatInfo();
+			// A "." decimal separator and no group separator keep "," free to act as the field
+			// separator, e.g. 1234.5 is written as "1234.5", not "1.234,5".
+			m_customNumberInfo.NumberDecimalSeparator = ".";
+			m_customNumberInfo.NumberGroupSeparator = "";
 			if(CultureInfo.CurrentCulture.Name.IndexOf("de")>-1)
 			{
-				m_customNumberInfo = new NumberFormatInfo();
-				// A "." decimal separator and no group separator keep "," free to act as the field
-				// separator, e.g. 1234.5 is written as "1234.5", not "1.234,5".
-				m_customNumberInfo.NumberDecimalSeparator = ".";
-				m_customNumberInfo.NumberGroupSeparator = "";
 				m_customCultureInfo = new CultureInfo("de-DE");
 				m_customCultureInfo.NumberFormat = m_customNumberInfo;
 				// Only the UI culture of the calling thread changes; CurrentCulture is left as it
@@ -365,18 +365,9 @@ namespace BusManagerWrapper
 			}
 			else if(CultureInfo.CurrentCulture.Name.IndexOf("en")>-1)
 			{
-				m_customNumberInfo = new NumberFormatInfo();
-				m_customNumberInfo.NumberDecimalSeparator = ".";
-				m_customNumberInfo.NumberGroupSeparator = "";
 				m_customCultureInfo = new CultureInfo("en-US");
 				m_customCultureInfo.NumberFormat = m_customNumberInfo;
 				System.Threading.Thread.CurrentThread.CurrentUICulture = m_customCultureInfo;
-			}
-			else
-			{
-				m_customNumberInfo = new NumberFormatInfo();
-				m_customNumberInfo.NumberDecimalSeparator = ".";
-				m_customNumberInfo.NumberGroupSeparator = "";
 			}
 		}
 		#endregion
