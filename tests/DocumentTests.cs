@@ -193,6 +193,11 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal("Board1", host.Wrapper.GetCurrentBoard());
                 host.Wrapper.GetOwningExperiment(ref owner);
                 Assert.Equal("Exp2", owner);
+
+                // With nothing modified, LoadBusManager still loads the file.
+                Assert.True(host.Doc.OnCloseDocument());
+                host.Wrapper.LoadBusManager(xml, 0);
+                Assert.Equal(tree, Texts(host.Tree));
             }
         }
 

@@ -976,9 +976,8 @@ namespace BusManagerWrapper
             if (!IsBusManagerFile(strFileName))
                 return;
 
-            // The prompt, close and reload happen only when there are unsaved changes. When
-            // nothing is modified, the call does nothing. If the user cancels, the changes are
-            // discarded without saving.
+            // The prompt happens only when there are unsaved changes; the close and reload
+            // always follow. If the user cancels, the changes are discarded without saving.
             bool bSave = GetModified();
 
             if (bSave)
@@ -992,13 +991,12 @@ namespace BusManagerWrapper
                 {
                     SaveDocument();
                 }
-
-                CloseDocument();
-
-                LoadCANMMDocument(strFileName);
-                LoadTree(strFileName, false, iMode);
-
             }
+
+            CloseDocument();
+
+            LoadCANMMDocument(strFileName);
+            LoadTree(strFileName, false, iMode);
         }
 
         public void GetOwningExperiment(ref string a_rExpName)
