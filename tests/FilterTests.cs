@@ -95,6 +95,10 @@ namespace BusManagerWrapper.Tests
                 Assert.Equal(38, all.ImageIndex);
                 handler = DsBusManagerWrapper.m_BusMonitorHelper.m_FilterSettingsDataHandler;
                 Assert.Equal(2, handler.GetFilterSetting("CAN1", Convert.ToUInt16(engine.Name)).FilterItemData.Length);
+                // A new filter on another controller does not reuse a loaded ID.
+                FilterDialog("Body", new[] { "Low", "0x200", "0x2FF", "RX", "Pass", GUIResource.STR_FILTERNODE_TYPE_RANGE });
+                Click(host, Ctrl(host, "CAN2"), "toolStripFSCreateCANMonitorFilter_Click");
+                Assert.DoesNotContain(Child(Ctrl(host, "CAN2"), "Body").Name, new[] { engine.Name, all.Name });
 
                 // Delete one, then all of the root's (each asks first; the box is confirmed).
                 Click(host, engine, "toolStripFSDeleteFilterSetting_Click");

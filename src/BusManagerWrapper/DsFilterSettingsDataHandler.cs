@@ -329,8 +329,8 @@ namespace BusManagerWrapper
         }
 
         /// <summary>
-        /// Restores a saved setting under the ID it carries instead of a new generated one, so this
-        /// ID is never reserved in the generator. A duplicate ID or an ID too big for ushort is
+        /// Restores a saved setting under the ID it carries instead of a new generated one, and
+        /// reserves that ID in the generator. A duplicate ID or an ID too big for ushort is
         /// dropped without any error.
         /// </summary>
         public void LoadSavedFilterSetting(string a_sControllerName, DsFilterSettingsData a_DsFilterSettingsData)
@@ -352,6 +352,7 @@ namespace BusManagerWrapper
                 }
 
                 dictDsFilterSetting.Add(a_ui16FilterID, a_DsFilterSettingsData);
+                m_DsUniqueIDGenerator.AddID(a_ui16FilterID);
             }
             catch (System.Exception)
             {

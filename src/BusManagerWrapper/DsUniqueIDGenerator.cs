@@ -46,6 +46,14 @@ namespace BusManagerWrapper
             return m_ui16UniqueNoCount;
         }
 
+        /// <summary>
+        /// Reserves an ID that was handed out before, so GetUniqueID skips it.
+        /// </summary>
+        public void AddID(ushort a_ui16UniqueID)
+        {
+            m_DSUniqueIDs[a_ui16UniqueID] = a_ui16UniqueID;
+        }
+
         public bool RemoveID(ushort a_ui16UniqueID)
         {
             bool bRemove = false;
