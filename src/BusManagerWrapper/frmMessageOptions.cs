@@ -916,9 +916,13 @@ namespace BusManagerWrapper
                                 m_Settings.m_Messages[ConfigureMessageManager.configueManagerInstance.SelectedConfigureTXMessage.m_sMsgName].
                                 m_TXSettings.m_GenericContainer.DeleteTXVar("CRCAlg");
 
-                        // Unticking checksum on any one message clears the whole block's CRC list,
-                        // not just this message's entry.
-                        ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_GeneralInfo.m_CRCContainer.CRCList = null;
+                        // The block's CRC list is cleared only when no other message of the block
+                        // still uses a checksum.
+                        if (Array.TrueForAll(ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_Settings.m_Messages.m_arrMsg,
+                                msg => msg.m_sCRCCase == null || msg.m_sName == ConfigureMessageManager.configueManagerInstance.SelectedConfigureTXMessage.m_sMsgName))
+                        {
+                            ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.m_GeneralInfo.m_CRCContainer.CRCList = null;
+                        }
                         ConfigureMessageManager.configueManagerInstance.ConfigureTXCANMMBlock.
                                 m_Settings.m_Messages[ConfigureMessageManager.configueManagerInstance.SelectedConfigureTXMessage.m_sMsgName].
                                 m_sCRCCase = null;
