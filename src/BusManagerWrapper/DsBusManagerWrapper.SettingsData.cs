@@ -981,6 +981,12 @@ namespace BusManagerWrapper
                         }
                     }
                 }                
+                // With its real-time database active, the user-defined database's messages are
+                // loaded and it is registered active in the document.
+                if (bConflictingDBCActive && LoadUnloadMessages(tCurrentNode, tParent.Text, true))
+                {
+                    m_DocumentManager.SetActiveDatabase(tParent.Text, sDBCName, sMainBlockName, true);
+                }
             }
             catch (Exception)
             {
