@@ -258,15 +258,22 @@ namespace BusManagerWrapper.Tests
         [Fact]
         public void RunningApplicationMarksTheActiveDatabase()
         {
-            using (Host host = new Host())
+            // The wrapper leaves the cross-thread check on, and the timer's ticks pass it.
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
             {
-                Assert.True(host.New());
-                TreeNode db = RunApplication(host);
-                Assert.Equal(2, db.ImageIndex);
+                using (Host host = new Host())
+                {
+                    Assert.True(Control.CheckForIllegalCrossThreadCalls);
+                    Assert.True(host.New());
+                    TreeNode db = RunApplication(host);
+                    Assert.Equal(2, db.ImageIndex);
 
-                host.Wrapper.SetApplicationRunning(false);
-                Assert.Equal(3, db.ImageIndex);
+                    host.Wrapper.SetApplicationRunning(false);
+                    Assert.Equal(3, db.ImageIndex);
+                }
             }
+            finally { Control.CheckForIllegalCrossThreadCalls = false; }
         }
 
         [Fact]

@@ -67,8 +67,9 @@ namespace BusManagerWrapper
                 m_listOpenGatewayBlockLayouts = new List<OpenGateWayBlockLayoutDetails>();
 
                 // The timer is created with its handler attached but is not started in this
-                // method.
+                // method. Its ticks run on the tree control's thread, as they update the tree.
                 m_TimerActiveDatabase = new System.Timers.Timer(m_IntervalActiveDatabase);
+                m_TimerActiveDatabase.SynchronizingObject = m_TreeControl;
                 m_TimerActiveDatabase.Elapsed += new ElapsedEventHandler(TimerActiveDatabase_Elapsed);
 
                 // All lookups keyed by controller name are cleared before rebuilding, because

@@ -200,10 +200,6 @@ namespace BusManagerWrapper
 			m_dictControllerVslistFilterNodes = new Dictionary<string, List<TreeNode>>();
 			m_dictControllerVsdictDBNodeVslistMsgNodes = new Dictionary<string, Dictionary<TreeNode, List<TreeNode>>>();
 			m_dictControllerVsDatabase = new Dictionary<string, List<string>>();
-			// Turns off the Windows Forms cross-thread check for the whole process, so controls
-			// can be touched from non-UI threads such as the System.Timers.Timer callbacks without
-			// an exception being raised.
-			Control.CheckForIllegalCrossThreadCalls = false;
 			m_CANReplaySettingsHandler = new DsCANReplaySettingsHandler();
 			m_dictControllerVsdictDBCNameMessageVsRawOutputPath = new Dictionary<string, Dictionary<string, string>>();
 		}
